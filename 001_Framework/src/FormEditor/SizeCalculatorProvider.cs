@@ -1,0 +1,8 @@
+namespace Framework.FormEditor {
+	/// <summary>
+	/// Summary description for SizeCalculatorProvider.
+	/// </summary>
+	public interface SizeCalculatorProvider {
+		SizeCalcualtorHelper GetSizeCalcualtorHelper();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Framework.OldFramework.Windows.Forms {
+	/// <summary>
+	/// Summary description for ITextChangedListener.
+	/// </summary>
+	public interface ITextChangedListener {
+		void TextChanged();
+	}
+}

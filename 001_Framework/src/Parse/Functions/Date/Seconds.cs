@@ -1,0 +1,35 @@
+using System;
+using Framework.Parse;
+
+namespace Framework.Parse.Functions.Date
+{
+	/// <summary>
+	/// Summary description for Second.
+	/// </summary>
+	[Serializable]
+	public class Seconds : DecimalOperatorBase, iParseOperator
+	{
+		public Seconds()
+		{}
+
+		public string Operator
+		{
+			get
+			{
+				return "Seconds";
+			}
+		}
+	
+
+		/// <summary>
+		/// Without an argument the current second is used; the result is an int.
+		/// </summary>
+		public object Calc(OperatorParams val)
+		{
+			if(val.Count == 0)
+				return DateTime.Now.Second;
+			DateTime dt = Convert.ToDateTime(val.Pop());		
+			return dt.Second;
+		}
+	}
+}

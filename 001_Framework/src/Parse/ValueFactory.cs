@@ -1,0 +1,10 @@
+namespace Framework.Parse
+{
+	/// <summary>
+	/// Turns literal text into a Value.
+	/// </summary>
+	public interface ValueFactory
+	{
+		Value CreateValue( string text);
+	}
+}

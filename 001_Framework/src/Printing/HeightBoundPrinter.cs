@@ -1,0 +1,12 @@
+using Framework.Printing;
+
+
+namespace Framework.Printing
+{
+	class HeightBoundPrinter
+	{
+		public HeightBoundPrinter()
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Framework.UI
+{
+	/// <summary>
+	/// A control that triggers an action and holds no value.
+	/// </summary>
+	public interface ActionControl : Control
+	{
+
+	}
+}

@@ -1,0 +1,10 @@
+namespace Framework.UI
+{
+	/// <summary>
+	/// Gives the list entry that represents this item.
+	/// </summary>
+	public interface DisplayableInList
+	{
+		ListItem	GetListItem();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Framework.UI.WindowsForms {
+	/// <summary>
+	/// Redraws one item in place.
+	/// </summary>
+	public interface RefreshableList {
+		void RefreshItem( object item);
+	}
+}

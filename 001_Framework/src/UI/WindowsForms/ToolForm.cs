@@ -1,0 +1,75 @@
+using Framework.UI;
+using System.Drawing;
+using System.Windows.Forms;
+using Framework.UI.WindowsForms.MenuAndToolbar;
+
+namespace Framework.UI.WindowsForms
+{
+    /// <summary>
+    /// Tool window that hides rather than closes, so it can be shown again with its toolbar intact.
+    /// </summary>
+    public class ToolForm : Framework.UI.ToolForm
+    {
+        MenuAndToolbar.MenuAndToolbar _tb;
+        #region Form Members
+
+        public System.Windows.Forms.Form Form
+        {
+            get { return _form; }
+        }
+
+        System.Windows.Forms.Form _form = new System.Windows.Forms.Form();
+        #endregion
+
+        public ToolForm(string name)
+        {
+            Framework.LowLevel.Windows.UndoClass.AddUndoSupportToForm(this._form);
+            _form.Text = MultiLengualSupport.Translate(name);
+            _form.FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            _form.ShowInTaskbar = false;
+            // Only the toolbar is used here; Add puts items on it without adding them to the menu.
+            _tb = MenuAndToolbar.MenuAndToolbar.AttachMenuAndToolBarToFormWithOutToolbarNotations(_form);
+            Forms.SetFormAsLocationStorable(_form, name);
+            _form.Closing += new System.ComponentModel.CancelEventHandler(_form_Closing);
+        }
+
+        /// <summary>
+        /// Closing is always cancelled and the form is only hidden, so the form is never disposed
+        /// this way.
+        /// </summary>
+        private void _form_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            this._form.Visible = false;
+            e.Cancel = true;
+            if (_form.Parent != null)
+            {
+                _form.Parent.Focus();
+            }
+        }
+
+        public void Add(params Framework.UI.DisplayableVariable[] vars)
+        {
+            foreach (Framework.UI.DisplayableVariable curr in vars)
+            {
+                _tb.AddItemToToolBar(curr);
+            }
+        }
+
+        public void Show()
+        {
+            _form.Show();
+            _form.Focus();
+        }
+        public Size Size
+        {
+            set
+            {
+                _form.ClientSize = value;
+            }
+        }
+        public void AddSeperator()
+        {
+            _tb.AddToolBarSeperator();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+namespace Framework.Variables{
+/// <summary>
+/// Integer exposed through a FloatVar of precision 0, so it is edited and stored as a float.
+/// </summary>
+public class IntVar : VariableContainerBase{
+	FloatVar _baseVar;
+	public IntVar(String label, int val):base(label){
+		_baseVar = new FloatVar(label, val, 0);
+		AddContainedVariable(_baseVar);
+	}
+	public int Val{
+		get{
+			// The cast truncates toward zero, which is harmless because precision 0 keeps stored
+			// values whole only after rounding checks.
+			return (int)_baseVar.Val;
+		}
+		set{
+			_baseVar.Val = value;
+		}
+	}
+}
+}
