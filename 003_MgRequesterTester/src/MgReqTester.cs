@@ -75,13 +75,13 @@ namespace MgRequesterTester
 			SyncRequest request = _requestsFactory.GetSyncMGRequest("Server Sample", "byref");
 			var sentDate = DateTime.Now;
 			var sentTime = DateTime.Now;
-			request.AddArgument("abcdefghij", EArgType.Alpha);			// By-Ref type param is set to alphanumeric
+			request.AddArgument("abcdefghij", EArgType.tAlpha);			// By-Ref type param is set to alphanumeric
 			request.AddArgument(1000);					// By-Ref type param is set to numeric
-			request.AddArgument("UuUuUuUuUu", EArgType.Unicode);		// By-Ref type param is set to unicode
+			request.AddArgument("UuUuUuUuUu", EArgType.tUnicode);		// By-Ref type param is set to unicode
 			request.AddArgument(55.3);					// By-Ref type param is set to decimal
 			request.AddArgument(true);					// By-Ref type param is set to boolean
-			request.AddArgument(sentDate, EArgType.Date);
-			request.AddArgument(sentTime, EArgType.Time);
+			request.AddArgument(sentDate, EArgType.tDate);
+			request.AddArgument(sentTime, EArgType.tTime);
 			Console.WriteLine("Sent\n--------\nalpha\t: {0}, \nint  \t: {1}, \nunicode\t: {2}, \ndouble\t: {3}, \nbool\t: {4}, \ndate\t: {5}, \ntime\t: {6}", "abcdefghij", 1000, "UuUuUuUuUu", 55.3, true, sentDate, sentTime);
 			request.Execute();
 			var returnedAlpha = (String)request.GetReturnedArgument(0);
@@ -132,7 +132,7 @@ namespace MgRequesterTester
 			Console.WriteLine("TestAsync");
 			Console.WriteLine(new string('-', 20));
 			AsyncRequest request = _requestsFactory.GetAsyncMGRequest("Server Sample", "delay", true);
-			request.AddArgument(50, EArgType.Numeric);
+			request.AddArgument(50, EArgType.tInt32);
 			request.Execute();
 			// The pause lets the delayed request get going before the broker-routed requests are
 			// sent alongside it.
@@ -154,10 +154,10 @@ namespace MgRequesterTester
 			for (int i = 0; i < 10; ++i)
 			{
 				AsyncRequest request = _requestsFactory.GetAsyncMGRequest("Server Sample", "delay");
-				request.AddArgument(30, EArgType.Numeric);
+				request.AddArgument(30, EArgType.tInt32);
 				request.Execute();
 				Console.WriteLine(string.Format("MessageId = {0}", request.MessageId));
-				int messageId = request.MessageId;
+				string messageId = request.MessageId;
 				request.Dispose();
 			}
 			Console.WriteLine();
@@ -219,9 +219,8 @@ namespace MgRequesterTester
 		{
 			Console.WriteLine("TestStress");
 			Console.WriteLine(new string('-', 20));
-			// The file name is always the last argument, so with "-StressOnly" alone the flag
-			// itself is taken as the file name and the stress test is skipped as not found.
-			string inputXMLFileName = (0 < args.Length) ? args[args.Length - 1] : "REQUESTS_INPUT.xml";
+			// The file name is the last argument, unless that is "-StressOnly".
+			string inputXMLFileName = (0 < args.Length && false == args[args.Length - 1].Equals("-StressOnly", StringComparison.CurrentCultureIgnoreCase)) ? args[args.Length - 1] : "REQUESTS_INPUT.xml";
 			if (File.Exists(inputXMLFileName))
 			{
 				var inpXml = new InputXML(inputXMLFileName);
