@@ -22,8 +22,7 @@ namespace Framework.Collections
 			list.Add (item);
 		}
 		public System.Collections.IEnumerable GetOwnerItems (object owner) {
-			// Returns null for an unknown owner, not an empty sequence.
-			return (System.Collections.IEnumerable)_ownerList[owner];
+			return (System.Collections.IEnumerable)_ownerList[owner] ?? new ArrayList();
 		}
 		public void RemoveOwner (object owner) {
 			_ownerList.Remove (owner);

@@ -22,11 +22,11 @@ namespace Framework.FormEditor{
         ColorVar _color;
         FloatVar _width;
         /// <summary>
-        /// Simulated endpoints during a drag; _sa equal to PointF.Empty means no simulation is
-        /// active.
+        /// Simulated endpoints during a drag, valid while _simulating.
         /// </summary>
         PointF _sb;
-        PointF _sa = PointF.Empty;
+        PointF _sa;
+        bool _simulating;
 
         ArrayList _changeListeners = new ArrayList();
         MarkState _markState = new UnMarked();
@@ -55,7 +55,7 @@ namespace Framework.FormEditor{
 
             // The preview is drawn in addition to the real line until it is committed or
             // cancelled.
-            if (_sa != PointF.Empty)
+            if (_simulating)
                 g.DrawSimulatedLine(_sa,_sb);
             
             if (includeMarkingInformation)
@@ -85,22 +85,22 @@ namespace Framework.FormEditor{
             _sb = _b.Val;
             _sa = Framework.FrameWorkTypes.PointF.OffSet(_sa,c.xDelta,c.yDelta);
             _sb = Framework.FrameWorkTypes.PointF.OffSet(_sb,c.xDelta + c.wDelta, c.yDelta + c.hDelta);
+            _simulating = true;
             IChanged();
         }
 
         public void CancelSimulation(){
-            _sa = PointF.Empty;
+            _simulating = false;
             IChanged();
         }
 
         public void CommitSimulation(){
-            // Nothing to commit when no simulation is pending. A simulated A landing exactly on
-            // (0,0) is also read as no simulation.
-            if (_sa == PointF.Empty)
+            // Nothing to commit when no simulation is pending.
+            if (!_simulating)
                 return;
             _a.Val = _sa;
             _b.Val = _sb;
-            _sa = PointF.Empty;
+            _simulating = false;
             IChanged();
         }
 

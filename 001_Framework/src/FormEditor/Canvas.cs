@@ -1,7 +1,6 @@
 namespace Framework.FormEditor {
 	using System.Drawing;
 	using Framework.UI;
-	using Framework.Properties;
 	using Framework.Variables;
 	/// <summary>
 	/// Summary description for Canvas.

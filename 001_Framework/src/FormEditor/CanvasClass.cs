@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Framework.UI;
 using DrawingBoard=Framework.FormEditor.DrawingBoard;
 using Framework.Variables;
-using PanelControl=Framework.UI.PanelControl;
 using Panel=System.Windows.Forms.Panel;
 using Msg=Framework.UI.WindowsForms.Msg;
 #endregion
@@ -295,7 +294,7 @@ namespace Framework.FormEditor {
             GraphicsBridgeToDrawingBoard _g;
 
             public stamParent() {
-                Control c = new Control();
+                System.Windows.Forms.Control c = new System.Windows.Forms.Control();
                 _g = new GraphicsBridgeToDrawingBoard(c.CreateGraphics(), 0.0f, false);
             }
 

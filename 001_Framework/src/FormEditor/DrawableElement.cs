@@ -1,9 +1,7 @@
-using Framework.Properties;
 namespace Framework.FormEditor {
 	using System.Drawing;
 	using Framework.UI.Positioning;
 	using Framework.UI;
-	using Framework.Graphics;
 	using Framework.Variables;
 	
 	/// <summary>

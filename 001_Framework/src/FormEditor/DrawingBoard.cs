@@ -1,5 +1,4 @@
 namespace Framework.FormEditor {
-	using Framework.Graphics;
 	using System.Drawing;
 	using System.Windows.Forms;
 

@@ -28,7 +28,7 @@ namespace Framework.FormEditor
 			// them all with RemoveOwnerElements.
 			AddAvailbleElement(this , new ImageFactory());
 			AddAvailbleElement(this , new ALine.lineAsSimpleDrawableElement());
-			AddAvailbleElement(this , new Text("Text"));
+			AddAvailbleElement(this , new DrawableElements.Elements.Text("Text"));
 			
 		}
 

@@ -14,7 +14,7 @@ namespace Framework.FormEditor
 	/// </summary>
 	public class FormEditorControl : Panel, Command
 	{
-		Label _label = new Label();
+		System.Windows.Forms.Label _label = new System.Windows.Forms.Label();
 		ToolBar _tb = new ToolBar();
 		GridPositioning _gp = new GridPositioning();
 		CanvasControl _canvasControl;

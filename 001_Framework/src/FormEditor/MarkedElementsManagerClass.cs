@@ -1,11 +1,10 @@
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using Framework.FormEditor.Images;
+using Framework.Images;
 using Framework.FrameWorkTypes.Float;
 using Framework.UI;
 using Framework.UI.Positioning;
-using Framework.UI.UndoClass;
 using Framework.UI.WindowsForms;
 using Framework.UI.WindowsForms.MenuAndToolbar;
 using Framework.Variables;
@@ -214,7 +213,7 @@ namespace Framework.FormEditor {
         public void CommitSimulation() {
             // The commit runs inside the undo provider, so all position changes it causes are
             // recorded as one "Move and resize" step.
-            UndoProvider.RegisterCommandThatAllConsequncesWillBeUndoable(new DoCommitCommand(this), "Move and resize");
+            UndoClass.UndoProvider.RegisterCommandThatAllConsequncesWillBeUndoable(new DoCommitCommand(this), "Move and resize");
         }
 
         private class DoCommitCommand : Command {
@@ -540,7 +539,7 @@ namespace Framework.FormEditor {
             toolForm.Add(_bVerticalSpace);
             toolForm.AddSeperator();
 
-            toolForm.Add(UndoClass.UndoClass.Displayable);
+            toolForm.Add(UndoClass.Displayable);
             toolForm.Size = new Size(120, 160);
 
             return toolForm.Form;

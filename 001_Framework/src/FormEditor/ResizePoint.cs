@@ -1,6 +1,5 @@
 namespace Framework.FormEditor {
 	using System.Drawing;
-	using Framework.Graphics;
 	using Framework.UI;
 
 	/// <summary>

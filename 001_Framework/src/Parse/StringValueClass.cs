@@ -42,7 +42,7 @@ namespace Framework.Parse
 
 		public string GetExpression()
 		{
-			string returnValue="'"+_o+"'";
+			string returnValue="'"+_o.Replace("'","''")+"'";
 			if (FrameWorkTypes.String.Contains(returnValue,"àáâãäåæçèéëìîðñòôö÷øùúõóêíõ".ToCharArray()))
 			{
 				returnValue+="H";
@@ -230,14 +230,14 @@ namespace Framework.Parse
 			return GetNormalExpression().Trim();
 		}
 
-		internal string GetExpressionForABinaryParent(tokEnum parentTok)
+		internal string GetExpressionForABinaryParent(tokEnum parentTok,bool rightOperand)
 		{
 			_params.Reset();
 
 			if (!_binaryInput)
 				return GetExpression();
 
-			if (parse.WhatToDoWhenTokensMeet(_operator.tokType,parentTok)==whatToDo.no_brackets)
+			if (rightOperand ? parse.WhatToDoWhenTokensMeet(parentTok,_operator.tokType)==whatToDo.brackets : parse.WhatToDoWhenTokensMeet(_operator.tokType,parentTok)==whatToDo.no_brackets)
 				return this.GetExpression().Trim();
 
 			return "("+GetBinaryExpression().Trim()+") ";
@@ -245,8 +245,8 @@ namespace Framework.Parse
 
 		private string GetBinaryExpression()
 		{
-			string firstParam=GetExpressionForBinartValue(_params.PopValueObject());
-			string secondParam=GetExpressionForBinartValue(_params.PopValueObject());
+			string firstParam=GetExpressionForBinartValue(_params.PopValueObject(),false);
+			string secondParam=GetExpressionForBinartValue(_params.PopValueObject(),true);
 
 			string ret=firstParam+" "+this._operator.Name+" ";
 			if (_params.Count==0)
@@ -265,12 +265,12 @@ namespace Framework.Parse
 			}
 		}
 
-		private string GetExpressionForBinartValue(Value v)
+		private string GetExpressionForBinartValue(Value v,bool rightOperand)
 		{
 			OperatorValueClass opVal=v as OperatorValueClass;
 			if (opVal==null)
 				return v.GetExpression();
-			return opVal.GetExpressionForABinaryParent(_operator.tokType);
+			return opVal.GetExpressionForABinaryParent(_operator.tokType,rightOperand);
 		}
 
 		private string GetNormalExpression()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Framework.Collections;
+using IEnumerable=System.Collections.IEnumerable;
 using NUnit.Framework;
 
 namespace Framework.UI

@@ -5,12 +5,7 @@ namespace Framework.UI
 	/// <summary>
 	/// Shows available values next to selected ones.
 	/// </summary>
-	public interface MultiSelectFromListControl : ListControl
+	public interface MultiSelectFromListControl : ListControl, ControlWithOptions
 	{
-		void SetSelectedValues(ListChangePublisher selectedValues);
-
-		void SetAvailableValues( ListChangePublisher availableValues);
-
-		void AllowSort( bool v);
 	}
 }

@@ -14,7 +14,7 @@ namespace Framework.UI
 	/// </summary>
 	public class UndoClass : UndoManager, UndoProvider, DisplayableVariable
 	{
-		public static void AddUndoSupportToForm(Form form)
+		public static void AddUndoSupportToForm(System.Windows.Forms.Form form)
 		{
 			_instance.InternalAddUndoSupportToForm(form);
 		}
@@ -23,7 +23,7 @@ namespace Framework.UI
 		/// KeyPreview lets the form see Ctrl+Z and Ctrl+Y before the focused child control handles
 		/// them.
 		/// </summary>
-		void InternalAddUndoSupportToForm(Form form)
+		void InternalAddUndoSupportToForm(System.Windows.Forms.Form form)
 		{
 			form.KeyPreview = true;
 			form.KeyDown += new KeyEventHandler(form_KeyDown);

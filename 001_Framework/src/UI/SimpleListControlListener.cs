@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Framework.Collections;
+using IEnumerable=System.Collections.IEnumerable;
 
 namespace Framework.UI
 {

@@ -5,7 +5,6 @@ using Framework.UI;
 using Framework.Storage;
 using Framework.Collections;
 using NUnit.Framework;
-using Framework.UI.UndoClass;
 
 namespace Framework.Variables
 {
@@ -934,13 +933,13 @@ namespace Framework.Variables
 
                 // Undo and Redo run through UndoManager, which shows the undo history is shared
                 // and not kept per variable.
-                UndoManager.Undo();
-                UndoManager.Undo();
-                UndoManager.Undo();
+                UndoClass.UndoManager.Undo();
+                UndoClass.UndoManager.Undo();
+                UndoClass.UndoManager.Undo();
 
-                UndoManager.Redo();
-                UndoManager.Redo();
-                UndoManager.Redo();
+                UndoClass.UndoManager.Redo();
+                UndoClass.UndoManager.Redo();
+                UndoClass.UndoManager.Redo();
 
                 Assert.AreEqual(alice, testObject[0]);
                 Assert.AreEqual(bob, testObject[1]);
@@ -950,18 +949,18 @@ namespace Framework.Variables
 
                 Assert.AreEqual(0, testObject.Count);
 
-                UndoManager.Undo();
+                UndoClass.UndoManager.Undo();
 
                 Assert.AreEqual(alice, testObject[0]);
                 Assert.AreEqual(bob, testObject[1]);
                 Assert.AreEqual(carol, testObject[2]);
 
-                UndoManager.Redo();
+                UndoClass.UndoManager.Redo();
 
 
                 Assert.AreEqual(0, testObject.Count);
 
-                UndoManager.Undo();
+                UndoClass.UndoManager.Undo();
                 Assert.AreEqual(alice, testObject[0]);
                 Assert.AreEqual(bob, testObject[1]);
                 Assert.AreEqual(carol, testObject[2]);
@@ -971,12 +970,12 @@ namespace Framework.Variables
                 Assert.AreEqual(alice, testObject[0]);
                 Assert.AreEqual(carol, testObject[1]);
 
-                UndoManager.Undo();
+                UndoClass.UndoManager.Undo();
                 Assert.AreEqual(alice, testObject[0]);
                 Assert.AreEqual(bob, testObject[1]);
                 Assert.AreEqual(carol, testObject[2]);
 
-                UndoManager.Redo();
+                UndoClass.UndoManager.Redo();
                 Assert.AreEqual(alice, testObject[0]);
                 Assert.AreEqual(carol, testObject[1]);
 

@@ -1,6 +1,5 @@
 using System;
 using Framework.UI;
-using Framework.FrameWorkTypes;
 using System.Runtime.Serialization;
 namespace Framework.Variables{
 

@@ -1,6 +1,7 @@
 using System;
 using Framework.UI;
 using Framework.Collections;
+using IEnumerable=System.Collections.IEnumerable;
 using System.Collections;
 using System.Runtime.Serialization;
 using Framework.Serialization;

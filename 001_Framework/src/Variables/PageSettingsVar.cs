@@ -7,7 +7,6 @@ namespace Framework.Variables {
 	using Framework.Serialization;
 	using System.Runtime.Serialization;
 	using Framework.Storage;
-	using Framework.Properties;
 	/// <summary>
 	/// Summary description for PageSettingsVar.
 	/// </summary>

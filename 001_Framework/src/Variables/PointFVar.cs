@@ -2,7 +2,6 @@ namespace Framework.Variables {
 	using System;
 	using System.Runtime.Serialization;
 	using Framework.UI;
-	using Framework.Properties;
 	using System.Drawing;
 	using Framework.Storage;
 

@@ -1,6 +1,5 @@
 namespace Framework.Variables {
 	using Framework.UI;
-	using Framework.Properties;
 	using Framework.Storage;
 	using System.Drawing;
 
@@ -16,6 +15,7 @@ namespace Framework.Variables {
 
 		public PointVar(string label,Point val) : base(label) {
 			_baseVar = new PointFVar(label, new PointF(val.X, val.Y), 0);
+			AddContainedVariable(_baseVar);
 		}
 
 		public Point Val { 

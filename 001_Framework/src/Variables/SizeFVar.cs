@@ -1,4 +1,3 @@
-using Framework.Properties;
 using System.Drawing;
 using Framework.UI;
 using System.Runtime.Serialization;

@@ -1,6 +1,5 @@
 namespace Framework.Variables {
 	using Framework.UI;
-	using Framework.Properties;
 	using System.Drawing;
 	using Framework.Storage;
 
@@ -13,6 +12,7 @@ namespace Framework.Variables {
 		public SizeVar(string label,Size val) : base(label) {
 			// Precision 0 keeps the size whole, so the int casts in the getter lose nothing.
 			_baseVar = new SizeFVar(label, val, 0);
+			AddContainedVariable(_baseVar);
 		}
 
 		public Size Val { 

@@ -1,7 +1,6 @@
 namespace Framework.Variables {
 	using System;
 	using Framework.UI;
-	using Framework.Properties;
 	using System.Drawing;
 	using Framework.Storage;
 

@@ -1,7 +1,6 @@
 namespace Framework.Variables {
 	using System.Runtime.Serialization;
 	using Framework.UI;
-	using Framework.Properties;
 	using Framework.Storage;
 
 	/// <summary>

@@ -8,7 +8,7 @@ namespace Framework.Variables
 	/// </summary>
 	public interface VarWithOptions
 	{
-		void SetOptions( IEnumerable options);
+		void SetOptions( System.Collections.IEnumerable options);
         
 		void SetOptions( ListChangePublisher options);
 	}

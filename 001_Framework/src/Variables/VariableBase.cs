@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using Framework.Serialization;
 using Framework.Storage;
 using Framework.UI;
-using Framework.Variables.ValueTypes;
 using System.Collections;
 
 

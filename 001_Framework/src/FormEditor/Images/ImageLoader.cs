@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Resources;
 using Framework.OldFramework.Windows.Forms;
 
-namespace Framework.FormEditor.Images
+namespace Framework.Images
 {
-	class ImageLoader
+	public class ImageLoader
 	{
 		/// <summary>
 		/// Resources are looked up by the ImageLoader type; init exists only to force the statics
@@ -22,7 +22,7 @@ namespace Framework.FormEditor.Images
 
 		public static Image LoadImage(String imageName)
 		{
-			return ImageProvider.LoadImage(_resources.GetObject(imageName));
+			return ImageProvider.LoadImage(aClass, imageName);
 		}
 
 		public static Icon LoadIcon(String name)

@@ -23,7 +23,7 @@ namespace Framework.Parse.BaseOperators
 			object a1 = val.Pop();
 			object a2 = val.Pop();
 
-			if(a1.GetType() == typeof(String) || a2.GetType() == typeof(String))
+			if(a1.GetType() == typeof(string) || a2.GetType() == typeof(string))
 				return a1.ToString()  + a2.ToString();
 
 			// A date plus a value adds that many days, possibly fractional.

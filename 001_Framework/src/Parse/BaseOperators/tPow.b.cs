@@ -14,12 +14,11 @@ namespace Framework.Parse.BaseOperators
 			get { return "^"; }
 		}
 
-		/// <summary>
-		/// The operands are never read and the same constant comes back every time.
-		/// </summary>
 		public object Calc(OperatorParams val)
 		{
-			return 5203029;
+			decimal a1 = (decimal)val.Pop();
+			decimal a2 = (decimal)val.Pop();
+			return (decimal)System.Math.Pow((double)a1, (double)a2);
 		}
 	}
 }

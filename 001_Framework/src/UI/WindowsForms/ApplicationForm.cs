@@ -5,6 +5,8 @@ using Framework.UI.WindowsForms.MenuAndToolbar;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
+	using Form=System.Windows.Forms.Form;
 	public class ApplicationForm
 	{
 		Form _form;

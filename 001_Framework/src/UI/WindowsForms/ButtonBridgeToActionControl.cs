@@ -57,7 +57,7 @@ namespace Framework.UI.WindowsForms
 
 		public void SetReadOnly(bool v)
 		{
-			if(v) throw new Exception("The method or operation is not implemented.");
+			if(v) _button.Enabled = false;
 		}
 
 		#endregion

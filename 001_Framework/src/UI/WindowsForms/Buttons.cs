@@ -1,8 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Framework.LowLevel.Windows;
-using Framework.Utils.GarbageCollection;
-using Framework.XmlUtils;
 using Framework.Images;
 using Framework.UI.WindowsForms;
 

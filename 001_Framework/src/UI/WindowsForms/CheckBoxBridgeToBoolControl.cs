@@ -64,7 +64,7 @@ namespace Framework.UI.WindowsForms
 
 		public void SetReadOnly(bool v)
 		{
-			if(v) throw new Exception("The method or operation is not implemented.");
+			_CheckBox.AutoCheck = !v;
 		}
 
 		#endregion

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Framework.UI.WindowsForms
 {
-	class ComboBoxBridgeToListControl :  SelectFromListControl, ControlWithOptions
+	class ComboBoxBridgeToListControl :  SelectFromListControl, ControlWithOptions, ControlWithOptionsSupportForUI.OptionsContainer
 	{
 		SelectFromListControlListener _listener;
 		myComboBox _comboBox;
@@ -130,7 +130,7 @@ namespace Framework.UI.WindowsForms
 
 		public void SetReadOnly(bool v)
 		{
-			if(v) throw new Exception("The method or operation is not implemented.");
+			if(v) _comboBox.Enabled = false;
 		}
 
 		#region ControlWithOptions Members

@@ -7,6 +7,7 @@ using Framework.UI.Positioning;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
 	/// <summary>
 	/// Lays out labels in column 0 and input or action controls in column 1 of a grid, one row per
 	/// variable, then adds them to the host control and grows it to fit.
@@ -107,7 +108,7 @@ namespace Framework.UI.WindowsForms
 			this.AdvanceLine();
 			_currentControlLine.AddColumns( c );
 			_controlsToAdd.Add( c );
-			_currentLine.SetColumn( 1 , c );
+			_currentLine.SetColumn( 1 , _currentControlLineGrid );
 		}
 		public Label AddLabel()
 		{
@@ -186,7 +187,7 @@ namespace Framework.UI.WindowsForms
 
 			_currentControlLine.AddColumns( c );
 			_controlsToAdd.Add( c );
-			_currentLine.SetColumn( 1 , c );
+			_currentLine.SetColumn( 1 , _currentControlLineGrid );
 
 			this._lastControlWasButton = true;
 		}

@@ -35,12 +35,10 @@ namespace Framework.UI.WindowsForms
 		public void SetEnabled(bool v) {_control.Enabled = v;}
 		public void SetVisible(bool v) {_control.Visible = v;}
 		/// <summary>
-		/// Labels cannot be made editable; asking for read-only off is accepted as a no-op.
+		/// Labels are never editable, so read-only changes nothing.
 		/// </summary>
 		public void SetReadOnly(bool v) 
 		{
-			if (v) 
-				throw new Exception( "The method or operation is not implemented." );
 		}
 	}
 }

@@ -5,6 +5,7 @@ using Framework.UI.Positioning;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
 	/// <summary>
 	/// Exposes a Windows Forms control as a float-based positional element; values are truncated to
 	/// int pixels.

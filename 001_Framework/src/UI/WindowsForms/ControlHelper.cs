@@ -5,6 +5,7 @@ using Framework.UI.Positioning;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
 	public class ControlHelper
 	{
 		private ControlHelper()
@@ -38,7 +39,7 @@ namespace Framework.UI.WindowsForms
 		{
 			return GetSizeAcordingToText( c , 35 );
 		}
-		public static Size GetSizeAcordingToText( Label c)
+		public static Size GetSizeAcordingToText( System.Windows.Forms.Label c)
 		{
 			return GetSizeAcordingToText( c , 15 );
 		}

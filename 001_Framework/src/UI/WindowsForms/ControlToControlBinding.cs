@@ -5,6 +5,7 @@ using Framework.UI.Positioning;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
 	/// <summary>
 	/// Keeps one control's position or size tied to another's by reapplying a strategy whenever the
 	/// anchor moves or resizes. Instances live on through the event subscriptions on the anchor.

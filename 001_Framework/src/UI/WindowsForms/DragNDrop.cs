@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
 	/// <summary>
 	/// Supports drag and drop
 	/// </summary>

@@ -10,6 +10,8 @@ using Framework.Variables;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
+	using Form=System.Windows.Forms.Form;
 	public class Forms	
 	{
 		#region Nested Classes

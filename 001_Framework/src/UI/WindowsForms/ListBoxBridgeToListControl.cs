@@ -103,10 +103,10 @@ namespace Framework.UI.WindowsForms{
         }
 
         /// <summary>
-        /// Only read-only mode throws; passing false does nothing.
+        /// Read-only disables the list; passing false does nothing.
         /// </summary>
         public void SetReadOnly(bool v){
-            if (v) throw new Exception("The method or operation is not implemented.");
+            if (v) _listBox.Enabled = false;
         }
 
         public void SetIcon(object theClass, string iconName){

@@ -3,9 +3,7 @@ using System.Collections;
 using Framework.Collections;
 using Framework.Images;
 using Framework.OldFramework;
-using Framework.OldFramework.Images;
 using Framework.OldFramework.Windows.Forms;
-using Framework.Persistence;
 using Framework.UI;
 
 namespace Framework.UI.WindowsForms{
@@ -162,9 +160,7 @@ namespace Framework.UI.WindowsForms{
                 int index = _selectedValues.Items.IndexOf(o);
                 int newIndex = index + delta;
 
-                // Only negative targets are skipped; a target past the end is still passed to the
-                // listener.
-                if (newIndex >= 0){
+                if (newIndex >= 0 && newIndex < _selectedValues.Items.Count){
                     _listener.UserAskedToMoveItem(index, newIndex);
                     // Reselects the item at its new position, found by object identity after the
                     // listener has reordered the list.

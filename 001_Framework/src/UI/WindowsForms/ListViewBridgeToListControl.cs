@@ -117,13 +117,13 @@ namespace Framework.UI.WindowsForms{
         }
 
         public void SetReadOnly(bool v){
-            if (v) throw new Exception("The method or operation is not implemented.");
+            if (v) _listView.Enabled = false;
         }
 
         public void SetIcon(object theClass, string iconName){
             // Items already showing the default icon are not updated. Only items without an icon,
             // ImageIndex -1, take the new default.
-            _defaultIconIndex = ImageProvider.SetIcon(theClass, iconName);
+            _defaultIconIndex = OldFramework.Windows.Forms.ImageProvider.SetIcon(theClass, iconName);
 
             foreach (myListViewItem i in _listView.Items){
                 i.RefreshDefaultIcon();
@@ -233,7 +233,7 @@ namespace Framework.UI.WindowsForms{
             #region IconableItem Members
 
             public void SetIcon(object theClass, string iconName){
-                ImageIndex = ImageProvider.SetIcon(theClass, iconName);
+                ImageIndex = OldFramework.Windows.Forms.ImageProvider.SetIcon(theClass, iconName);
             }
 
             #endregion

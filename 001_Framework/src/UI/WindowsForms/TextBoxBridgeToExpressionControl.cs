@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using Framework.UI;
 using Framework.OldFramework.Windows.Forms.ComboForm;
 using Framework.OldFramework.Windows.Forms.ComboForm.Adapters;
-using ExpressionCalculator.Operators;
 using Framework.UI.WindowsForms;
-using Framework.UI.Factories;
 using Framework.UI.Positioning;
 using Framework.Parse;
 

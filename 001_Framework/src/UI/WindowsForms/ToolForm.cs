@@ -23,7 +23,7 @@ namespace Framework.UI.WindowsForms
 
         public ToolForm(string name)
         {
-            Framework.LowLevel.Windows.UndoClass.AddUndoSupportToForm(this._form);
+            UndoClass.AddUndoSupportToForm(this._form);
             _form.Text = MultiLengualSupport.Translate(name);
             _form.FormBorderStyle = FormBorderStyle.SizableToolWindow;
             _form.ShowInTaskbar = false;

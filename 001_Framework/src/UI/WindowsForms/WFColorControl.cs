@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Framework.UI.WindowsForms;
-using Framework.UI.Factories;
 
 
 namespace Framework.UI.WindowsForms
@@ -109,13 +108,10 @@ namespace Framework.UI.WindowsForms
             this._colorPreview.Visible = v;
         }
 
-        /// <summary>
-        /// Setting read-only to true throws; setting it to false does nothing.
-        /// </summary>
         public void SetReadOnly(bool v)
         {
-            if (v) throw new Exception("The method or operation is not implemented.");
-            return;
+            this._control.SetReadOnly(v);
+            if (v) this._button.Enabled = this._colorPreview.Enabled = false;
         }
 
         #endregion

@@ -1,10 +1,8 @@
 using System.Windows.Forms;
-using Framework.FileTypes;
 using Framework.Images;
 using Framework.UI;
 using Framework.UI.WindowsForms;
 using Label=Framework.UI.WindowsForms.Label;
-using MultiSelectFromListControl=Framework.UI.WindowsForms.MultiSelectFromListControl;
 
 using Framework.FrameWorkTypes;
 

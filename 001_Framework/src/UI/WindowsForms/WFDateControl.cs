@@ -3,7 +3,6 @@ using Framework;
 using Framework.FrameWorkTypes;
 using Framework.UI;
 using System.Windows.Forms;
-using StringExpr=Framework.FrameWorkTypes.StringExpr;
 using Framework.Images;
 
 namespace Framework.UI.WindowsForms
@@ -81,7 +80,7 @@ namespace Framework.UI.WindowsForms
 		{
 			if (v)
 			{
-                throw new Exception("Do Not support readonly");
+                _control.Enabled = false;
 			}
 		}
 	}

@@ -86,7 +86,7 @@ namespace Framework.UI.WindowsForms
 		{
 			if (v)
 			{
-                throw new Exception("The method or operation is not implemented.");
+                _button.Enabled = false;
 			}
 		}	
 

@@ -1,16 +1,13 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Framework.FrameWorkTypes;
 using Framework.Images;
-using Framework.Parsing;
 using Framework.UI.Positioning;
-using Framework.DataManipulation;
-using Image=Framework.UI.Positioning.Image;
 
 
 namespace Framework.UI.WindowsForms
 {
+	using Form=System.Windows.Forms.Form;
 	class WFFormWithResultButtons : FormWithResultButtons
 	{
         /// <summary>

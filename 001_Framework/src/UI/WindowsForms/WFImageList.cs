@@ -4,8 +4,7 @@ using System.Windows.Forms;
 namespace Framework.UI.WindowsForms
 {
 	/// <summary>
-	/// Images are appended, never looked up, so each call grows the list even for an image already
-	/// added.
+	/// An image is added once; later calls find its index.
 	/// </summary>
 	public class WFImageList
 	{
@@ -22,12 +21,16 @@ namespace Framework.UI.WindowsForms
 			}
 		}
 		private ImageList _imageList;
+		private System.Collections.ArrayList _images = new System.Collections.ArrayList();
 
 		public int GetIndexOf(Image image)
 		{			
-			// The count before adding is the index the new image gets.
-			int i = _imageList.Images.Count;
-			_imageList.Images.Add(image);
+			int i = _images.IndexOf(image);
+			if (i == -1)
+			{
+				i = _images.Add(image);
+				_imageList.Images.Add(image);
+			}
 			return i;
 		}
 	}

@@ -10,6 +10,7 @@ using GridPositioning=Framework.UI.Positioning.GridPositioning;
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
 	/// <summary>
 	/// Editable list with a detail panel showing the selected item's own fields beside it.
 	/// </summary>

@@ -7,12 +7,11 @@ using Framework.UI;
 using Rectangle=System.Drawing.Rectangle;
 using System.Collections;
 using Framework.Collections;
-using StringExpr=Framework.FrameWorkTypes.StringExpr;
-using Framework.DataManipulation;
 
 
 namespace Framework.UI.WindowsForms
 {
+	using Control=System.Windows.Forms.Control;
     /// <summary>
     /// Dual-list picker: available options on the left, chosen values on the right, moved by
     /// buttons, double-click or drag.
@@ -69,8 +68,8 @@ namespace Framework.UI.WindowsForms
         private void addAll_Click(object sender, EventArgs e)
         {
 
-            // Adds every option, including ones already selected; -1 means append.
-            foreach (object o in _options)
+            // Adds every option not yet selected, as listed; -1 means append.
+            foreach (object o in new ArrayList(optionsList.Items))
             {
                 _listener.UserAskedToAdd(o, -1);
             }

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Framework.FrameWorkTypes;
 using Framework.UI;
-using Colors=Framework.FrameWorkTypes.Colors;
 using System.Drawing;
 
 namespace Framework.UI.WindowsForms

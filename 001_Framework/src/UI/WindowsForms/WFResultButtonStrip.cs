@@ -4,6 +4,7 @@ using System.Collections;
 using Framework.UI.Positioning;
 namespace Framework.UI.WindowsForms
 {
+	using Form=System.Windows.Forms.Form;
    /// <summary>
    /// Buttons are arbitrary objects shown by their ToString, and the clicked object becomes the
    /// result.

@@ -9,8 +9,6 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Framework.UI;
 using Framework.UI.WindowsForms;
-using Framework.Util;
-using PanelControl=Framework.UI.PanelControl;
 using Panel=System.Windows.Forms.Panel;
 
 #endregion

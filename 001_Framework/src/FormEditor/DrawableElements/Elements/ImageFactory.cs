@@ -4,7 +4,6 @@ using System;
 using System.Windows.Forms;
 using Framework.UI;
 using Framework.UI.WindowsForms;
-using PanelControl=Framework.UI.PanelControl;
 using Panel=System.Windows.Forms.Panel;
 
 #endregion

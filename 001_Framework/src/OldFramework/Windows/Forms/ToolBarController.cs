@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Framework.Collections;
 using Framework.UI;
+using Control=System.Windows.Forms.Control;
 
 namespace Framework.OldFramework.Windows.Forms
 {
@@ -97,8 +98,9 @@ namespace Framework.OldFramework.Windows.Forms
 		/// </summary>
 		public void ButtonEnabled(IListItemCommand item , bool enabled)
 		{
-			foreach(IToolBarButton itb in tb.Buttons)
-				itb.ButtonEnabled(item, enabled);
+			foreach(ToolBarButton b in tb.Buttons)
+				if (b is IToolBarButton)
+					((IToolBarButton)b).ButtonEnabled(item, enabled);
 		}
 
 		/// <summary>

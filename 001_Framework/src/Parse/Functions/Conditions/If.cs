@@ -36,7 +36,8 @@ namespace Framework.Parse.Functions.Conditions
 					return retVal;
 			}
 
-			// With an even count and no true condition this pop runs on an empty list.
+			if(val.Count == 0)
+				return null;
 			object defVal = val.Pop();
 			return defVal;
 		}

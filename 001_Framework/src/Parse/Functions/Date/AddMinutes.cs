@@ -6,7 +6,7 @@ namespace Framework.Parse.Functions.Date
 	/// Summary description for AddMinutes.
 	/// </summary>
 	[Serializable]
-	public class AddMinutes : DecimalOperatorBase, iParseOperator
+	public class AddMinutes : dateOperatorBase, iParseOperator
 	{
 		public AddMinutes()
 		{}
@@ -20,9 +20,6 @@ namespace Framework.Parse.Functions.Date
 		}
 	
 
-		/// <summary>
-		/// Returns a DateTime although this base reports decimal as the type.
-		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			return Convert.ToDateTime(val.Pop()).AddMinutes(Convert.ToDouble(val.Pop()));

@@ -24,11 +24,11 @@ namespace Framework.Parse.Functions.Date
 		public object Calc(OperatorParams val)
 		{
 			if (val.Count == 0)
-				return System.DateTime.Now.Year;
+				return (decimal)System.DateTime.Now.Year;
 
 			DateTime theDate = Convert.ToDateTime(val.Pop());
 
-            return theDate.Year;
+            return (decimal)theDate.Year;
 		}
 
 		#endregion

@@ -22,15 +22,15 @@ namespace Framework.Parse.Functions.Date
 	
 
 		/// <summary>
-		/// With no argument the current day is used; the result is an int, not a decimal.
+		/// With no argument the current day is used.
 		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 0)
-				return DateTime.Now.Day;
+				return (decimal)DateTime.Now.Day;
 
 			DateTime dt = Convert.ToDateTime(val.Pop());		
-			return dt.Day;
+			return (decimal)dt.Day;
 		}
 	}
 }

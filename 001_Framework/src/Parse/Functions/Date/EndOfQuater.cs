@@ -4,7 +4,7 @@ using Framework.Parse;
 namespace Framework.Parse.Functions.Date
 {
 	[Serializable]
-	public class EndOfQuater : DecimalOperatorBase, iParseOperator
+	public class EndOfQuater : dateOperatorBase, iParseOperator
 	{
 		public EndOfQuater()
 		{}
@@ -14,9 +14,6 @@ namespace Framework.Parse.Functions.Date
 			get { return "EndOfQuater"; }
 		}
 
-		/// <summary>
-		/// Returns what Date.EndOfQuater gives, though this base reports decimal.
-		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 

@@ -30,7 +30,7 @@ namespace Framework.Parse.Functions.Date
 				// Invariant culture keeps the output the same on every machine.
 				retVal = Framework.FrameWorkTypes.Date.Parce(Value , format).ToString(outFormat , System.Globalization.DateTimeFormatInfo.InvariantInfo);
 			}
-			catch(Exception e)
+			catch(System.Exception e)
 			{
 				if(val.Count > 0)
 					retVal = val.Pop().ToString();

@@ -22,14 +22,14 @@ namespace Framework.Parse.Functions.Date
 	
 
 		/// <summary>
-		/// With no argument the current hour is returned as an int.
+		/// With no argument the current hour is returned.
 		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 0)
-				return DateTime.Now.Hour;
+				return (decimal)DateTime.Now.Hour;
 			DateTime dt = Convert.ToDateTime(val.Pop());		
-			return dt.Hour;
+			return (decimal)dt.Hour;
 		}
 	}
 }

@@ -22,15 +22,15 @@ namespace Framework.Parse.Functions.Date
 	
 
 		/// <summary>
-		/// Without an argument the current minute is used; the result is an int.
+		/// Without an argument the current minute is used.
 		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 0)
-				return DateTime.Now.Minute;
+				return (decimal)DateTime.Now.Minute;
 			
 			DateTime dt = Convert.ToDateTime(val.Pop());		
-			return dt.Minute;
+			return (decimal)dt.Minute;
 		}
 
 	}

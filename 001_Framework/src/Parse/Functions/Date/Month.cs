@@ -21,14 +21,14 @@ namespace Framework.Parse.Functions.Date
 		}
 
 		/// <summary>
-		/// With no argument the current month is returned as an int.
+		/// With no argument the current month is returned.
 		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 0)
-				return DateTime.Now.Month;
+				return (decimal)DateTime.Now.Month;
 			DateTime dt = Convert.ToDateTime(val.Pop());		
-			return dt.Month;
+			return (decimal)dt.Month;
 		}
 	}
 }

@@ -22,14 +22,14 @@ namespace Framework.Parse.Functions.Date
 	
 
 		/// <summary>
-		/// Without an argument the current second is used; the result is an int.
+		/// Without an argument the current second is used.
 		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 0)
-				return DateTime.Now.Second;
+				return (decimal)DateTime.Now.Second;
 			DateTime dt = Convert.ToDateTime(val.Pop());		
-			return dt.Second;
+			return (decimal)dt.Second;
 		}
 	}
 }

@@ -330,12 +330,10 @@ public class Contains : boolOperatorBase, iParseOperator
 			if (val.Count == 1)
 			{
 				val3 = val.Pop();			
-				// The start is made zero-based only on this four-argument path; the three-argument
-				// call passes it unchanged.
 				return Framework.FrameWorkTypes.String.Replace(val2,val1,Convert.ToInt32(val0)-1,Convert.ToInt32(val3));
 			}
 
-			return Framework.FrameWorkTypes.String.Replace(val2,val1,Convert.ToInt32(val0));
+			return Framework.FrameWorkTypes.String.Replace(val2,val1,Convert.ToInt32(val0)-1);
 		}
 
 		#endregion

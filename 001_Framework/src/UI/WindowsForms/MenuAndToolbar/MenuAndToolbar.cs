@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Framework.Images;
 using Framework.Variables;
 using ControlFactory=Framework.UI.ControlFactory;
-using ControlFactoryDefaultNull=Framework.UI.Factories.ControlFactoryDefaultNull;
+using ControlFactoryDefaultNull=Framework.UI.ControlFactoryDefaultNull;
 
 namespace Framework.UI.WindowsForms.MenuAndToolbar
 {
