@@ -14,12 +14,16 @@ namespace Framework
 			return new CmdDelegate (dele);
 		}
 
+		static System.Collections.Hashtable _pending = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
 		public static void ExcecuteDelayedCommand (Command c, int time) {
-			System.Threading.TimerCallback timerDelegate = new System.Threading.TimerCallback(new delayedCommand (c).Run);
+			delayedCommand dc = new delayedCommand (c);
+			System.Threading.TimerCallback timerDelegate = new System.Threading.TimerCallback(dc.Run);
 			// The period of -1 makes the callback run once after time milliseconds, on a
-			// thread-pool thread rather than the UI thread; the timer is not kept in a field, so
-			// nothing here stops it from being collected before it fires.
-			System.Threading.Timer tt = new System.Threading.Timer (timerDelegate, null, time, -1);
+			// thread-pool thread rather than the UI thread; the timer is kept in _pending until it
+			// fires, so it cannot be collected before.
+			System.Threading.Timer tt = new System.Threading.Timer (timerDelegate, null, -1, -1);
+			_pending[dc] = tt;
+			tt.Change (time, -1);
 		}
 		public static void ExcecuteDelayedCommand (CommandDelegate d, int time) {
 			ExcecuteDelayedCommand (BridgeForDelegate (d), time);
@@ -34,6 +38,7 @@ namespace Framework
 
 			public void Run (object o)
 			{
+				_pending.Remove(this);
 				_c.Run();
 			}
 		}

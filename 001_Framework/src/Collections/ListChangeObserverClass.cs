@@ -10,8 +10,7 @@ namespace Framework.Collections
 	public class ListChangeObserverClass
 	{
 		/// <summary>
-		/// The list is filled only by change calls or ReBuild; ReBuild appends without clearing, so
-		/// calling it on a non-empty list duplicates items.
+		/// The list is filled only by change calls or ReBuild.
 		/// </summary>
 		public static  ListChangeObserverBridge  CreateBridgeToIList (IList list, ListChangePublisher publisher) {
 			return new  ListChangeObserverBridgeToIlist (list,publisher);
@@ -57,6 +56,7 @@ namespace Framework.Collections
 
 			public void ReBuild()
 			{
+				_list.Clear();
 				foreach (object o in _source) {
 					Insert (_list.Count, o);
 				}
@@ -100,8 +100,7 @@ namespace Framework.Collections
 
 			public void ReBuild()
 			{
-				// Unlike the IList bridge, this clears first, so ReBuild can be repeated without
-				// duplicating items.
+				// Clears first, so ReBuild can be repeated without duplicating items.
 				_list.Clear();
 				foreach (object o in _sourceList) {
 					Insert (_list.Count, o);

@@ -103,7 +103,7 @@ namespace Framework.Printing
 
 		private void ClosePreviousPage()
 		{
-			if (_pages.Count==0 || _commandsInPage.Count==0)
+			if (!_pageStarted || _pages.Count==0 || _commandsInPage.Count==0)
 			{
 				return;
 			}
@@ -129,7 +129,7 @@ namespace Framework.Printing
 				this.DataFooters();
 			}
 
-			if (this.SpaceForPageFooter+command.Height+CurrentPageOfset>_pageHeight)
+			if (!_excecuting && this.SpaceForPageFooter+command.Height+CurrentPageOfset>_pageHeight)
 			{
 				this.NewPage();
 			}
@@ -247,6 +247,7 @@ namespace Framework.Printing
 
 		private void PageFooters()
 		{
+			ExcecuteCommands(_pageFooters);
 		}
 
 		private void DataHeaders()

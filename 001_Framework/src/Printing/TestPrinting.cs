@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Text;
 using NUnit.Framework;
 
 namespace Framework.Printing
@@ -177,6 +180,60 @@ namespace Framework.Printing
 			p.NewDataPage();
 			p.Print(CreatePrintCommand("title c"));
 			Assert.AreEqual(2,p.PageCount);
+		}
+
+		private class logCommand:GraphicsPrintCommand,PrintingCommand
+		{
+			private string _name;
+			private StringBuilder _log;
+			public logCommand(string name,StringBuilder log)
+			{
+				_name=name;
+				_log=log;
+			}
+			public float Height { get { return 1; } }
+			public float HeightRequiredForPrinting { get { return 1; } }
+			public void Print(Printer printer)
+			{
+				printer.Print(this);
+			}
+			public void Print(Graphics g,float xOffSet,float yOffSet,int pageNum,int totalPages)
+			{
+				_log.AppendFormat("{0}{1}/{2} ",_name,pageNum,totalPages);
+			}
+		}
+
+		// runs the print events the way PrintDocument.Print does, which needs an installed printer
+		private class testDocument:PrintDocument
+		{
+			public void PrintHere()
+			{
+				OnBeginPrint(new PrintEventArgs());
+				PrintPageEventArgs e;
+				do
+				{
+					e=new PrintPageEventArgs(Graphics.FromImage(new Bitmap(1,1)),new Rectangle(0,0,1,1),new Rectangle(0,0,1,1),null);
+					OnPrintPage(e);
+				} while (e.HasMorePages);
+			}
+		}
+
+		[Test]
+		public void TestPageFooterThroughPrintDocument()
+		{
+			StringBuilder log=new StringBuilder();
+			PagePrinterClass p=new PagePrinterClass();
+			testDocument d=new testDocument();
+			new PrinterBridgeToPrintDocument(d,p);
+			p.SetPageHeight(3);
+			p.AddPageFooterCommand(new logCommand("f",log));
+			for (int i=0;i<3;i++)
+			{
+				p.PrintData(new logCommand("d",log));
+			}
+			d.PrintHere();
+			d.PrintHere();
+			Assert.AreEqual("d1/2 d1/2 f1/2 d2/2 f2/2 d1/2 d1/2 f1/2 d2/2 f2/2 ",log.ToString());
 		}
 	}
 }

@@ -23,14 +23,13 @@ public class DecimalVar : VariableBase, DisplayableVariable{
 			return _val;
 		}
 		set{
-			// The rounded copy is only used to decide whether anything changed; the unrounded
-			// value is what gets stored. A default precision of 9999 is passed to Math.Round as
-			// is.
+			// The value is rounded to the precision before it is compared and stored. A default
+			// precision of 9999 is passed to Math.Round as is.
 			decimal nv = Math.Round(value, _persision);
 			// Equal values register no undo step, so re-entering the same number leaves the undo
 			// history untouched.
 			if(_val != nv)
-			RegisterValueUpdate(new myUndoCommand(this, value, Val));
+			RegisterValueUpdate(new myUndoCommand(this, nv, Val));
 		}
 	}
 	

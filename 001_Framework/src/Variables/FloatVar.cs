@@ -22,11 +22,11 @@ public class FloatVar : VariableBase, DisplayableVariable{
 			return _val;
 		}
 		set{
-			// Rounding only decides whether a change happened; the unrounded value is stored. With
-			// precision 0, setting 2.4 when the value is 2 rounds to 2 and is ignored.
+			// The value is rounded before it is compared and stored. With precision 0, setting 2.4
+			// when the value is 2 rounds to 2 and is ignored.
 			float nv = (float)Math.Round(value, _persision);
 			if(_val != nv)
-				RegisterValueUpdate(new myUndoCommand(this, value, Val));
+				RegisterValueUpdate(new myUndoCommand(this, nv, Val));
 		}
 	}
 	void SetVal(float newValue){

@@ -11,8 +11,7 @@ public class IntVar : VariableContainerBase{
 	}
 	public int Val{
 		get{
-			// The cast truncates toward zero, which is harmless because precision 0 keeps stored
-			// values whole only after rounding checks.
+			// The cast loses nothing, because precision 0 keeps the stored value whole.
 			return (int)_baseVar.Val;
 		}
 		set{

@@ -44,8 +44,7 @@ public class ObjectVar : VariableBase, DisplayableVariable, MultiLengualSupport.
 		
 		ret._translateOptions = true;
 		ret.SetOptions(options);
-		// Assigned through Val, so the starting value is recorded as an undo step.
-		ret.Val = val;
+		ret._val = val;
 		return ret;
 	}
 

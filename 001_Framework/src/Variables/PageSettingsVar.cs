@@ -185,17 +185,21 @@ namespace Framework.Variables {
 		public void SetLabel(string label, params object[] formatParams){
 		}
 
-		/// <summary>
-		/// Only the paper and orientation controls follow Visible and Enabled; the margin controls
-		/// stay as they are.
-		/// </summary>
 		public bool Visible { set {
 			_landscape.Visible = value;
 			_paperKind.Visible = value;
+			_topMargin.Visible = value;
+			_leftMargin.Visible = value;
+			_rightMargin.Visible = value;
+			_bottomMargin.Visible = value;
 		}}
 		public bool Enabled { set {
 			_landscape.Enabled = value;
 			_paperKind.Enabled = value;
+			_topMargin.Enabled = value;
+			_leftMargin.Enabled = value;
+			_rightMargin.Enabled = value;
+			_bottomMargin.Enabled = value;
 		}}
 		public void AddChangeListener(VariableChangeListener listener) {
 			_landscape.AddChangeListener(listener);
