@@ -24,7 +24,7 @@ using com.torrimex.unipaas.management.tasks;
 using com.torrimex.rte.data;
 using com.torrimex.rte.util;
 using com.torrimex.rte.dotnet;
-using com.torrimex.rte.com.torrimex.rte.dotnet;
+using DNManager = com.torrimex.rte.dotnet.DNManager;
 using System.Runtime.InteropServices;
 using Commands = com.torrimex.unipaas.Commands;
 
@@ -132,7 +132,7 @@ namespace com.torrimex.rte
         }
 		internal void OpenTask(double contextID, string xmlData, int parentFormTskID)
         {
-            TasksManagerInterface tasksManager = RTEmanager.TasksManager;
+            TasksManager tasksManager = RTEmanager.TasksManager;
 
             MgFormBase parentForm = null;
             Task parentTask = tasksManager.GetTaskByID(parentFormTskID);
@@ -164,7 +164,7 @@ namespace com.torrimex.rte
         
         internal void OpenPartiallyLoadedTask(double contextID, int taskID, int parentTaskID)
         {
-            TasksManagerInterface tasksManager = RTEmanager.TasksManager;
+            TasksManager tasksManager = RTEmanager.TasksManager;
 
             tasksManager.OpenPartiallyLoadedTask((long)contextID, taskID, parentTaskID); 
 
@@ -1201,7 +1201,7 @@ namespace com.torrimex.rte
             RteExecutorEndpoint.RegisterInitMainProgramFormForParallelContext(InitMainProgramFormForParallelContext);
             RteExecutorEndpoint.RegisterCloseMainProgramFormForParallelContext(CloseMainProgramFormForParallelContext);
             RteExecutorEndpoint.RegisterOnContextKill(OnContextKill);
-            RteExecutorEndpoint.RegisterShowHelp(ShowHelp);
+            RteExecutorEndpoint.RegisterShowHelp(ShowWindowsHelp);
             RteExecutorEndpoint.RegisterCloseHelp(CloseHelp);
             RteExecutorEndpoint.RegisterShowAuthenticationDialog(ShowAuthenticationDialog);
             RteExecutorEndpoint.RegisterAddTreeNode(AddTreeNode);

@@ -11,6 +11,7 @@ using com.torrimex.unipaas.management.data;
 using com.torrimex.unipaas.gui;
 using System.Runtime.CompilerServices;
 using com.torrimex.unipaas.management;
+using com.torrimex.unipaas.management.rte;
 
 namespace com.torrimex.rte.events {
 	internal class EventsManager : IEventsManager

@@ -410,7 +410,7 @@ namespace com.torrimex.rte.gui
         /// </summary>
         internal void InitMainProgramFormForParallelContext()
         {
-            TaskBase task = _task;
+            TaskBase task = (TaskBase)_task;
             RuntimeContext currCtx = ContextsManager.GetRuntimeContext(task.ContextID);
             // An MDI child only marks the context as MDI and changes no parenting or frame setup.
             if (IsMDIChild)
@@ -462,7 +462,7 @@ namespace com.torrimex.rte.gui
         /// </summary>
         internal void InitGuiObjectsForMDIFrame()
         {
-            TaskBase task = _task;
+            TaskBase task = (TaskBase)_task;
             RuntimeContext currCtx = ContextsManager.GetRuntimeContext(task.ContextID);
             MgForm mainProgForm = (MgForm)(RTEmanager.TasksManager.GetMainProgByCtlIdx(task.ContextID, task.getCtlIdx())).getForm();
             if (mainProgForm != null)
@@ -472,7 +472,7 @@ namespace com.torrimex.rte.gui
 
                 // The global context's main program is looked up by control index 0; its form
                 // gives the control map entries for this context's MDI frame.
-                TaskBase globalContextMainProgTask = RTEmanager.TasksManager.GetMainProgByCtlIdx(ContextsManager.GlobalcontextID, 0);
+                TaskBase globalContextMainProgTask = (TaskBase)RTEmanager.TasksManager.GetMainProgByCtlIdx(ContextsManager.GlobalcontextID, 0);
 
                 // the main program form becomes the frame form of the context
                 currCtx.FrameForm = mainProgForm;
