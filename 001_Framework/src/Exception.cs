@@ -2,7 +2,7 @@ namespace Framework
 {
 	public class Exception : System.Exception
 	{
-		public Exception(string format, params object[] args) : base(string.Format(format, args))
+		public Exception(string format, params object[] args) : base(args.Length == 0 ? format : string.Format(format, args))
 		{
 		}
 	}
