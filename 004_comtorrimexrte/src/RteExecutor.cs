@@ -1009,7 +1009,7 @@ namespace com.torrimex.rte
             else
             {
                 form.InsertRows(rowStart, rowsToScroll);
-                form.RemoveRows(task.getForm().Rows.Count - 1, rowsToScroll);
+                form.RemoveRows(task.getForm().Rows.Count - rowsToScroll, rowsToScroll);
             }
         }
 
@@ -1738,14 +1738,12 @@ namespace com.torrimex.rte
               mExp.attr = (sbyte)defaultMagictype;
               mExp.data = MarshalUtils.AllocIntPtr(newLen);
               RteExpressionEvaluator.ConvertExpValToManagedExpVal(expValMagic, ref mExp);
-
+              MarshalUtils.MarshalObjectToIntPtr(mExp, expVal, false);
           }
           else
           { // nonDN type should be set to null
               expVal = IntPtr.Zero;
           }
-
-          MarshalUtils.MarshalObjectToIntPtr(mExp, expVal, false);
         }
         #endregion .NET
 

@@ -43,12 +43,12 @@ namespace com.torrimex.rte.dotnet
 
         internal static void UpdateDNObject(int destDNObjectsCollectionKey, int srcKey, bool srcIsExp)
         {
-            // The object currently at the destination key is first stored in the context's result
-            // entry, then the destination is overwritten from the source.
+            // The object currently at the destination key is first stored in the context's field
+            // previous value entry, then the destination is overwritten from the source.
             Object dnSrcObject = unipaas.dotnet.DNManager.getInstance().DNObjectsCollection.GetDNObj(destDNObjectsCollectionKey);
 
             var rtc = (RuntimeContext)unipaas.Manager.GetCurrentRuntimeContext();
-            int dnDestObject = rtc.ObjectsCollectionkeyResultDNExp;
+            int dnDestObject = rtc.FieldPrevValueObjectsCollectionkey;
 
             unipaas.dotnet.DNManager.getInstance().UpdateDNObject(dnDestObject, dnSrcObject);
 

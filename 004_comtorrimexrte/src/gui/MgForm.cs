@@ -68,9 +68,8 @@ namespace com.torrimex.rte.gui
 				{
 					MgControl tableChild = (MgControl) children[i];
 					
-					// Rows has already grown here, so this checks the count after insertion, not
-					// the count the first branch tested.
-					if (rowStart >= Rows.Count)
+					// Rows has already grown here, so the count before insertion is compared.
+					if (rowStart >= Rows.Count - rowsToInsert)
 						tableChild.updateArrays(rowStart + rowsToInsert);
 					else
 					{
