@@ -63,11 +63,13 @@ namespace RteTests
 		public void TreeExpandCollapseSelectAndEdit()
 		{
 			string output = PlayOnOrders("AddTreeNode 40 0 0 false", "event ExpandEvent 40:7 1", "event CollapseEvent 40:7 1",
-				"event TreeNodeSelectChangeEvent 40:7 1 1", "event TreeNodeSelectChangeEvent 40:7 0 1", "event EditNodeEvent 40:7 1");
+				"event TreeNodeSelectChangeEvent 40:7 1 1", "event TreeNodeSelectChangeEvent 40:7 0 1", "event EditNodeEvent 40:7 1",
+				"event BeforeContextMenuEvent 40:7 2 False");
 			StringAssert.Contains($"core: AddTreeEvent(1, 40, {RTEventType.EvtOPENLEVEL}, 0, 1)\n", output);
 			StringAssert.Contains($"core: AddTreeEvent(1, 40, {RTEventType.EvtSHUTLEVEL}, 0, 1)\n", output);
-			Assert.AreEqual(1, output.Split('\n').Count(l => l.StartsWith("core: AddTreeEvent(1, 40, " + RTEventType.EvtTREECTRLCHNG)));
+			Assert.AreEqual(2, output.Split('\n').Count(l => l.StartsWith("core: AddTreeEvent(1, 40, " + RTEventType.EvtTREECTRLCHNG + ",")));
 			StringAssert.Contains(Act($"\"40\", 7, {RTEventType.EvtEDITNODEENTER}, -1, 1, False, True, False"), output);
+			StringAssert.Contains(Act($"\"40\", -1, {RTEventType.EvtBEFOREMENU}, 0, 0, True, False, False") + $"core: AddTreeEvent(1, 40, {RTEventType.EvtTREECTRLCHNG}, 0, 2)\n", output);
 		}
 
 		[Test]
@@ -102,13 +104,15 @@ namespace RteTests
 			string output = RteRunner.PlayOnSampleTask("event SetModalEvent 2 True", "event CopyDataEvent 2 5", "set Enabled.7 false", "event ActionEvent 2 7",
 				"event ActionEvent 2 8", "event NonParkableLastParkedCtrlEvent 2:2", "ActivateWindowFromWindowList true 1", "set Key.1 13",
 				"event HandleKeyUpMessageEvent 2 13", "event CloseFormEvent 2", "event OnFormActivateEvent 2", "event OnFormActivateEvent 2",
-				"event EnableCutCopyEvent 2:2 True", "event EnablePasteEvent 2:4 True", "event EnablePasteEvent 2:2 True");
+				"event EnableCutCopyEvent 2:2 True", "event EnablePasteEvent 2:4 True", "event EnablePasteEvent 2:2 True",
+				"OpenTask 1 '<xml><task id=\"41\" ctlIdx=\"0\" mainPrg=\"N\"><form name=\"Frame\" windowType=\"MDI_FRAME\"/></task></xml>' 1", "OpenForm 41 0 0", "event CloseFormEvent 41");
 			StringAssert.Contains("core: SetModal(1, 2, True)\n", output);
 			StringAssert.Contains("core: CopyData(1, 5)\n", output);
 			StringAssert.Contains("core: IsEnabled(1, 7) -> False\n" + "user: ActionEvent(2, 8)\ncore: IsEnabled(1, 8) -> True\n" + Act("\"2\", -1, 8, 0, 0, 0, True, False, RBEUserKey, False"), output);
 			StringAssert.Contains(Act($"\"2\", 2, {(int)CommandType.EXITCR}, 0, 0, False, True"), output);
 			StringAssert.Contains("core: IsKeyAssociatedWithAction(1, 13) -> True\n" + Act($"\"2\", -1, {RTEventType.EvtBEFOREMENU}, 0, 0, True, False, False"), output);
 			StringAssert.Contains(Act($"\"2\", -1, {RTEventType.EvtCLOSE}, 0, 0, True, False, False"), output);
+			StringAssert.Contains(Act($"\"41\", -1, {(int)CommandType.Quit}, 0, 0, True, False"), output);
 			Assert.AreEqual(1, output.Split('\n').Count(l => l.StartsWith("core: RaiseContextSwitchEvents(1, ")));
 			StringAssert.Contains("core: EnableCutCopy(1, True)\n", output);
 			Assert.AreEqual(1, output.Split('\n').Count(l => l.StartsWith("core: EnablePaste(")));
