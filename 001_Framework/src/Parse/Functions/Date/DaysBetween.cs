@@ -29,7 +29,7 @@ namespace Framework.Parse.Functions.Date
 			DateTime dt1 = Convert.ToDateTime(val.Pop());		
 			DateTime dt2 = Convert.ToDateTime(val.Pop());
 			TimeSpan ts = dt2 - dt1;
-			return ts.Days;
+			return (decimal)ts.Days;
 
 		}
 	}

@@ -26,8 +26,8 @@ namespace Framework.Parse.Functions.Date
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 1)
-				return Framework.FrameWorkTypes.Date.DaysInMonth(val.Pop());
-			return Framework.FrameWorkTypes.Date.DaysInMonth(Convert.ToInt32(val.Pop()) , Convert.ToInt32(val.Pop()));
+				return (decimal)Framework.FrameWorkTypes.Date.DaysInMonth(val.Pop());
+			return (decimal)Framework.FrameWorkTypes.Date.DaysInMonth(Convert.ToInt32(val.Pop()) , Convert.ToInt32(val.Pop()));
 		}
 	}
 }

@@ -30,9 +30,8 @@ namespace Framework.Parse.Functions.Date
 			else if (dt1.CompareTo(dt2) > 0)
 				ts = dt1 - dt2;
 			else
-				return 0;
-			// Math.Floor on a double returns a double, while the equal-dates case returns int 0.
-			return Math.Floor(ts.TotalDays/30);
+				return 0m;
+			return (decimal)Math.Floor(ts.TotalDays/30);
 			
 		}
 	}

@@ -222,7 +222,7 @@ public class Contains : boolOperatorBase, iParseOperator
 			string val1 = val.Pop().ToString();
 			// One-based position, so a missing substring yields 0 and a match at the start yields
 			// 1.
-			return val2.IndexOf(val1)+1;
+			return (decimal)(val2.IndexOf(val1)+1);
 		}
 
 		#endregion
