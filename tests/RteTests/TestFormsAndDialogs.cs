@@ -41,6 +41,7 @@ namespace RteTests
 				Contact, "OpenForm 10 0 0", "GetOpenFormsCount", "IsClosing 99", "CloseTask 10 true 2",
 				"OpenTask 1 '<xml><task id=\"12\" ctlIdx=\"0\" mainPrg=\"N\"><form name=\"Other\"/></task></xml>' 2",
 				"ActivateOrphanForm 12 10", "CloseForm 12", "CloseTask 12 false 2");
+			StringAssert.Contains("core: IsFieldNull(1, 2, 2) -> True\n", output);
 			StringAssert.Contains("gui: SET_MODAL 1 True\n", output);
 			StringAssert.Contains("rte: GetOpenFormsCount() -> 2\n", output);
 			StringAssert.Contains("core: WriteWarningToLog(1, \"Task 99 wasn't found.\")", output);
