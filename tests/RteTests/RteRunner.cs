@@ -26,14 +26,15 @@ namespace RteTests
 			string script = Path.Combine(dir, TestContext.CurrentContext.Test.Name + ".script");
 			var all = new List<string>(lines) { "CloseForm 1", "CloseTask 1 false 0" };
 			File.WriteAllLines(script, all);
-			var start = new ProcessStartInfo("mono", Path.Combine(dir, "comtorrimexrte.exe") + " \"" + script + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+			var start = new ProcessStartInfo("mono", Path.Combine(dir, "comtorrimexrte.exe") + " \"" + script + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			using (Process p = Process.Start(start))
 			{
 				var output = p.StandardOutput.ReadToEndAsync();
+				var errors = p.StandardError.ReadToEndAsync();
 				bool exited = p.WaitForExit(60000);
 				if (!exited) p.Kill();
 				Assert.IsTrue(exited, "still running");
-				Assert.AreEqual(0, p.ExitCode, output.Result);
+				Assert.AreEqual(0, p.ExitCode, output.Result + errors.Result);
 				return output.Result;
 			}
 		}
