@@ -51,6 +51,17 @@ namespace RteTests
 		}
 
 		[Test]
+		public void PartiallyLoadedTaskIsReadFromTheCoreOnceWhenItsFormOpens()
+		{
+			string output = RteRunner.PlayOnSampleTask(
+				"set Task.14 '<xml><task id=\"14\" ctlIdx=\"0\" mainPrg=\"N\"><field name=\"Qty\" type=\"N\" size=\"3\"/><form name=\"Loaded\"><control type=\"TEXT\" name=\"edtQty\" field=\"0\"/><control type=\"DOTNET\" name=\"dgQty\" dataTable=\"Y\"/></form></task></xml>'",
+				"set Field.1.14.1 7", "OpenPartiallyLoadedTask 1 14 2", "OpenForm 14 0 0", "InsertRowInDataViewControl 14", "ComputeAndRefreshDataViewColumnValue 14 0");
+			Assert.AreEqual(1, Regex.Matches(output, "core: SerializeTask\\(1, 14\\)").Count);
+			StringAssert.Contains("gui: SET_VALUE edtQty 0 7\n", output);
+			StringAssert.Contains("gui: DV_VALUE dgQty 0 0 7\n", output);
+		}
+
+		[Test]
 		public void FocusPutsCaretPastMaskAndEditWritesField()
 		{
 			string output = RteRunner.PlayOnSampleTask(

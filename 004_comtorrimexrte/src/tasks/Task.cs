@@ -139,6 +139,7 @@ namespace com.torrimex.rte.tasks
         {
             if (IsPartiallyLoaded)
             {
+                IsPartiallyLoaded = false;
                 string tag = getTaskTag();
                 int taskId = int.Parse(tag);
                 string serializedTask = RTEmanager.CoreExecutor.SerializeTask(ContextID, taskId);
