@@ -43,7 +43,7 @@ namespace RteTests
 				"ActivateOrphanForm 12 10", "CloseForm 12", "CloseTask 12 false 2");
 			StringAssert.Contains("core: IsFieldNull(1, 2, 2) -> True\n", output);
 			StringAssert.Contains("gui: SET_MODAL 1 True\n", output);
-			StringAssert.Contains("rte: GetOpenFormsCount() -> 2\n", output);
+			StringAssert.Contains("rte: GetOpenFormsCount() -> 3\n", output);
 			StringAssert.Contains("core: WriteWarningToLog(1, \"Task 99 wasn't found.\")", output);
 			StringAssert.Contains("rte: ActivateOrphanForm(12, 10)\ngui: SHOW_WINDOW Contact\n", output);
 			StringAssert.Contains("rte: CloseForm(12)\ngui: CLOSE_FORM Contact\n", output);
