@@ -52,8 +52,8 @@ namespace LinearLine
 		}
 		bool isInVerticalArea(ref PointF ChkPoint, float Surounding)
 		{
-			//calculates the projection of the perpendicular Width portion on the vertical lines
-			int VerticalWidth = (int)System.Math.Ceiling(System.Math.Abs(_tg * (_width + Surounding) / System.Math.Sqrt((_tg * _tg) + 1)));
+			//calculates the projection of the perpendicular Width portion on the vertical lines, (width + surrounding) * sqrt(tg^2 + 1), unrounded
+			float VerticalWidth = (float)((_width + Surounding) * System.Math.Sqrt((_tg * _tg) + 1));
 			// Both parallel bounds go through the left point, one shifted up and one down.
 			BasicLinearLine VA = new BasicLinearLine(new PointF(_leftPoint.X, _leftPoint.Y + VerticalWidth), _tg);
 			BasicLinearLine VB = new BasicLinearLine(new PointF(_leftPoint.X, _leftPoint.Y - VerticalWidth), _tg);

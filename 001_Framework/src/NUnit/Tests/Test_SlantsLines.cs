@@ -162,5 +162,15 @@ namespace NUnit.Tests
 			}
 		}
 
+		/// <summary>
+		/// With tolerance 3, a point 2 units from a shallow or a steep line must hit.
+		/// </summary>
+		[Test]
+		public void ContainsShallowAndSteepWithSurouding()
+		{
+			Assert.IsTrue(new NonVerticalLine(new System.Drawing.PointF(0,0),new System.Drawing.PointF(100,10),1).Contains(new System.Drawing.PointF(49.8f,6.99f),3));
+			Assert.IsTrue(new NonVerticalLine(new System.Drawing.PointF(0,0),new System.Drawing.PointF(10,100),1).Contains(new System.Drawing.PointF(3.01f,50.2f),3));
+		}
+
 	}
 }
