@@ -31,6 +31,7 @@ namespace Framework.Parse
 		[TestCase("5 Mod 3 + 1", 3)]
 		[TestCase("DaysBetween(ToDate('19760616', 'yyyyMMdd'), ToDate('19760618', 'yyyyMMdd')) + 1", 3)]
 		[TestCase("MonthsBetween(ToDate('19760616', 'yyyyMMdd'), ToDate('19760616', 'yyyyMMdd')) + 1", 1)]
+		[TestCase("DayOfWeek(ToDate('20240616', 'yyyyMMdd')) + 1", 1)]
 		public void TestSlips(string expression, object expected)
 		{
 			_parse.Assert(expected, expression);

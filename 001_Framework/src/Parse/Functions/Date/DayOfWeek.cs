@@ -22,14 +22,14 @@ namespace Framework.Parse.Functions.Date
 	
 
 		/// <summary>
-		/// With no argument today is used; returns a System.DayOfWeek value, not a number.
+		/// With no argument today is used; returns the day number, Sunday being 0.
 		/// </summary>
 		public object Calc(OperatorParams val)
 		{
 			if(val.Count == 0)
-				return DateTime.Now.DayOfWeek;
+				return (decimal)DateTime.Now.DayOfWeek;
 			DateTime dt = Convert.ToDateTime(val.Pop());		
-			return dt.DayOfWeek;
+			return (decimal)dt.DayOfWeek;
 		}
 	}
 }
