@@ -41,10 +41,9 @@ namespace Framework.UI.WindowsForms
                 {
                     return;
                 }
-                // The listener is told before _val is updated. If it throws, the catch shows the
-                // old value again.
+                // _val is left to the listener, which shows back the value it stored (rounded)
+                // through SetValue. If it throws, the catch shows the old value again.
                 _listener.ValueChanged(newV);
-                _val = newV;
             }
             catch
             {
