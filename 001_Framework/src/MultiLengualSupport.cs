@@ -83,7 +83,7 @@ namespace Framework
 			// With no format, the first argument is returned as text. For example,
 			// TranslateFormat("", 5) gives "5".
 			if ((f == null) || (f == ""))
-				if (p.Length == 0)
+				if ((p == null) || (p.Length == 0))
 					return "";
 				else
 					return string.Format("{0}",p);

@@ -30,6 +30,12 @@ namespace Framework
 		}
 
 		[Test]
+		public void TestEmptyFormatWithoutArguments()
+		{
+			Assert.AreEqual("", MultiLengualSupport.TranslateFormat("", null));
+		}
+
+		[Test]
 		public void TestHebrewEncodingByFileContent()
 		{
 			string file = Path.GetTempFileName();
