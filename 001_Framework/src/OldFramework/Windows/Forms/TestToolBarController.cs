@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -31,6 +32,14 @@ namespace Framework.OldFramework.Windows.Forms
 			controller.RemoveOwnerButtons(new object());
 			controller.RemoveOwnerButtons(this);
 			Assert.AreEqual(1, toolBar.Buttons.Count);
+		}
+
+		[Test]
+		public void ASeparatorClickDoesNothing()
+		{
+			ToolBar toolBar = new ToolBar();
+			new ToolBarController(toolBar).AddSeperator();
+			typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(toolBar.Buttons[0]) });
 		}
 	}
 }

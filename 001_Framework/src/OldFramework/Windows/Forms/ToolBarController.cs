@@ -104,12 +104,12 @@ namespace Framework.OldFramework.Windows.Forms
 		}
 
 		/// <summary>
-		/// The cast relies on every button on this toolbar implementing IToolBarButton; a plain
-		/// ToolBarButton here would throw.
+		/// Only buttons implementing IToolBarButton act; a plain ToolBarButton, such as a
+		/// separator (Mono raises a click for it too), does nothing.
 		/// </summary>
 		private void tb_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
 		{
-			((IToolBarButton)e.Button).Activated();
+			(e.Button as IToolBarButton)?.Activated();
 		}
 
 		

@@ -154,12 +154,12 @@ namespace Framework.UI.WindowsForms.MenuAndToolbar
         }
 
         /// <summary>
-        /// Every button on the toolbar is expected to be a bridge button. A plain button, such as a
-        /// separator if it raises a click, would make this call fail.
+        /// Only bridge buttons act. A plain button, such as a separator (Mono raises a click for it
+        /// too), does nothing.
         /// </summary>
         void _tb_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
         {
-            (e.Button as ToolBarItemBridgeToActionControl).Click();
+            (e.Button as ToolBarItemBridgeToActionControl)?.Click();
         }
 
         public void AddToolBarSeperator()
