@@ -51,6 +51,15 @@ namespace RteTests
 		}
 
 		[Test]
+		public void UnknownTagInTaskXmlIsLoggedAndSkipped()
+		{
+			string output = RteRunner.PlayOnSampleTask(
+				"OpenTask 1 '<xml><header version=\"2\"/><task id=\"15\" ctlIdx=\"0\" mainPrg=\"N\"><form name=\"Headed\"/></task></xml>' 2", "OpenForm 15 0 0");
+			Assert.AreEqual(1, Regex.Matches(output, "Tag header was not processed").Count);
+			StringAssert.Contains("gui: FORM_CREATE Headed\n", output);
+		}
+
+		[Test]
 		public void PartiallyLoadedTaskIsReadFromTheCoreOnceWhenItsFormOpens()
 		{
 			string output = RteRunner.PlayOnSampleTask(
@@ -80,12 +89,14 @@ namespace RteTests
 		{
 			string output = RteRunner.PlayOnSampleTask(
 				"answer Yes", "ShowMessageBox 2 'Customer' 'Save?' 4", "answer OK", "ShowMessageBox 99 'Note' 'No task' 0",
-				"set Password.admin ''", "answer OK", "ShowAuthenticationDialog admin Sales", "InvokeOS nosuchcmd true 0 null");
+				"set Password.admin ''", "answer OK", "ShowAuthenticationDialog admin Sales", "InvokeOS nosuchcmd true 0 null",
+				"answer OK /tmp/customers.dat", "GetFileOpenDialog 'Open' /tmp '' '' false false");
 			StringAssert.Contains("\"Save?\", 4) -> 6\n", output);
 			StringAssert.IsMatch("answers Yes to \"Customer\"\n(rte: .* -> 6\n)?gui: SET_FOCUS_ON_FORM Customer\n", output);
 			StringAssert.Contains("rte: ShowMessageBox(99, \"Note\", \"No task\", 0) -> 1\nrte: ShowAuth", output);
 			StringAssert.Contains("rte: ShowAuthenticationDialog(\"admin\", \"Sales\") -> True\n", output);
 			StringAssert.IsMatch("rte: InvokeOS\\(\"nosuchcmd\", True, 0, \".+\"\\) -> -1\n", output);
+			StringAssert.Contains("False, False) -> \"/tmp/customers.dat\"\n", output);
 		}
 
 		[Test]

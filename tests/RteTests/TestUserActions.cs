@@ -25,7 +25,7 @@ namespace RteTests
 			string output = PlayOnOrders(
 				"event KeyDownEvent 2 2:2 NONE 65 a True null 0",
 				"event KeyDownEvent 40 40:5 NONE 13 null False 1 " + com.torrimex.gui.Event.utilitySelect,
-				"event ClickEvent 2:4 0 SHIFT",
+				"event ClickEvent 2:4 0 CTRL",
 				"event FocusEvent 40:1 0 False False",
 				"event BeforeContextMenuEvent 2:2 0 False",
 				"event OnOpenContextMenuEvent null 2 10 20 0");

@@ -228,6 +228,7 @@ namespace com.torrimex.rte.tasks
 						// Unknown tags are only logged, and parsing continues after them.
 						RTEmanager.CoreExecutor.WriteErrorToLog(
 							Manager.GetCurrentContextID(), string.Format("Tag {0} was not processed", currTagName));
+						parser.setCurrIndex2EndOfTag();
 					}
 					break;
 			}
