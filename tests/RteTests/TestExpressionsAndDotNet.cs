@@ -8,9 +8,10 @@ namespace RteTests
 		[Test]
 		public void GuiOpcodesAnswerInTheCoresBuffers()
 		{
-			string output = RteRunner.PlayOnSampleTask("SetFocus 2 2 0 0", "EvaluateOpcode 2 200 0 0 exp:A=",
+			string output = RteRunner.PlayOnSampleTask("SetFocus 2 2 0 0", "EvaluateOpcode 2 200 0 0 exp:A=", "EvaluateOpcode 2 305 exp:A=Gamma 1 exp:B#1", "EvaluateOpcode 2 304 0 0 exp:A=",
 				"EvaluateOpcode 2 368 'exp:A=edtAge|N=0|N=0' 3 exp:B#1", "EvaluateOpcode 2 999 0 0 exp:B#1");
 			StringAssert.Contains("rte: EvaluateOpcode(2, 200, 0, 0, A=edtName) -> 7\n", output);
+			StringAssert.Contains("rte: EvaluateOpcode(2, 304, 0, 0, A=Gamma) -> 5\n", output);
 			StringAssert.Contains("core: AddAction(1, \"2\", 3, 2, 0, 0, 0, False, True, PROGRAM, False)\n", output);
 			StringAssert.Contains("rte: EvaluateOpcode(2, 368, A=edtAge|N=0|N=0, 3, B=1) -> 1\n", output);
 			StringAssert.Contains("core: WriteErrorToLog(1, \"There is no such opcode in RteExpressionEvaluator.eval_op_dnMethods for opcode 999\")", output);
@@ -61,10 +62,10 @@ namespace RteTests
 		{
 			string output = RteRunner.PlayOnSampleTask("AddAssembly '<assemblies><assembly hashCode=\"7\" path=\"core.dll\"/></assemblies>'",
 				"TypesAreAssignable 0 System.ValueType 7 SharedTypes_Managed.ManagedExpVal", "RemoveAssembly 7",
-				"TypesAreAssignable 0 System.ValueType 7 SharedTypes_Managed.ManagedExpVal", "LoadAssembly snippets @core.dll @core.dll false",
+				"TypesAreAssignable 0 System.ValueType 7 System.Int32", "LoadAssembly snippets @core.dll @core.dll false",
 				"IsAssemblyLoaded snippets", "ExecuteDotNetSnippet snippets Upper 'exp:A=alice|A=bob' 2",
 				"EvaluateOpcode 2 596 'exp:N=0|A=System.Int32|A=NoSuch' 3 exp:R#4", "GetExceptionMessage");
-			StringAssert.Contains("ManagedExpVal\") -> True\nrte: RemoveAssembly(7)\nrte: TypesAreAssignable(0, \"System.ValueType\", 7, \"SharedTypes_Managed.ManagedExpVal\")\nrte: TypesAreAssignable(0, \"System.ValueType\", 7, \"SharedTypes_Managed.ManagedExpVal\") -> False\n", output);
+			StringAssert.Contains("ManagedExpVal\") -> True\nrte: RemoveAssembly(7)\nrte: TypesAreAssignable(0, \"System.ValueType\", 7, \"System.Int32\")\nrte: TypesAreAssignable(0, \"System.ValueType\", 7, \"System.Int32\") -> False\n", output);
 			StringAssert.Contains("rte: IsAssemblyLoaded(\"snippets\") -> True\n", output);
 			StringAssert.Contains("A=alice|A=bob, 2) -> A=ALICE BOB\n", output);
 			StringAssert.Contains("rte: GetExceptionMessage() -> \"Member 'System.Int32.NoSuch' not found.\"\n", output);

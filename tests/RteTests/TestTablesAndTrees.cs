@@ -64,11 +64,16 @@ namespace RteTests
 		public void WideMaskEditorAndDrop()
 		{
 			string output = Play("SetFocus 20 5 0 0", "IsWideAllowed 20 5", "ProcessMaskEditorAction 20 5 0 1", "ProcessMaskEditorAction 20 5 0 2",
-				"ProcessMaskEditorAction 20 5 0 3", "ProcessMaskEditorAction 20 5 0 x", "DragSetData 20 5 0", "HandleDrop 20 3");
+				"ProcessMaskEditorAction 20 5 0 3", "ProcessMaskEditorAction 20 5 0 x", "DragSetData 20 5 0", "HandleDrop 20 3",
+				"OnWide 20", "SetFocus 20 5 0 0", "ProcessMaskEditorAction 20 5 0 4", "event ClickEvent 20:wide 0 NONE", "event KeyDownEvent 20 20:wide NONE 13 null False null 0");
 			StringAssert.Contains("IsWideAllowed(20, 5) -> True\n", output);
 			StringAssert.Contains("gui: SET_VALUE edtCode 0 12-3\n", output);
 			StringAssert.Contains("ProcessMaskEditorAction(20, 5, 0, x) -> 1\n", output);
 			StringAssert.Contains("gui: SET_VALUE edtPart 0 12-3\n", output);
+			StringAssert.Contains("gui: SET_FOCUS edtCodeWide 0 0\n", output);
+			StringAssert.Contains("gui: SET_VALUE edtCodeWide 0 12-34\n", output);
+			StringAssert.Contains("core: AddAction(1, \"20\", 5, 10, 0, 0, True, False, False)\n", output);
+			StringAssert.Contains("gui: WIDE_CLOSE edtCodeWide 12-34\ngui: SET_VALUE edtCode 0 12-34\n", output);
 		}
 	}
 }
