@@ -28,6 +28,14 @@ namespace RteTests
 		}
 
 		[Test]
+		public void DotNetMethodIsCalledOnTheObjectItMade()
+		{
+			string output = RteRunner.PlayOnSampleTask("EvaluateOpcode 2 599 'exp:N=0|A=System.Text.StringBuilder|A=Hello' 3 exp:R#4 > sb",
+				"EvaluateOpcode 2 597 'exp:R=$sb.5|A=Append|A= world' 3 exp:R#4 > res", "ConvertDNTypeToNonDNType 2 $res.5 exp:A#16");
+			StringAssert.Contains(", A=Hello world) -> 11\n", output);
+		}
+
+		[Test]
 		public void ControlExpressionIsComputedByTheCore()
 		{
 			string output = RteRunner.PlayOnSampleTask(
