@@ -1,6 +1,7 @@
 namespace RequesterTests
 {
     using System;
+    using System.Runtime.CompilerServices;
     using GartaNia.Requester.Programs;
     using NUnit.Framework;
 
@@ -116,6 +117,26 @@ namespace RequesterTests
             Assert.AreEqual(2, request.GetReturnValue());
             StringAssert.EndsWith("int32 alpha", request.GetOutput().ToString());
             request.Dispose();
+        }
+
+        [Test]
+        public void UndisposedRequestsEndTheirHandlesWhenFinalized()
+        {
+            // More requests than the requester keeps at once: each must end its handle when finalized.
+            this.LeaveRequestsUndisposed(4200);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            this.RequestBuiltFromString();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LeaveRequestsUndisposed(int count)
+        {
+            for (int i = 0; i < count; i += 2)
+            {
+                this._factory.GetSyncMGRequest("Server Sample", "byref");
+                this._factory.GetAsyncMGRequest("Server Sample", "delay", i % 4 == 0);
+            }
         }
     }
 }
