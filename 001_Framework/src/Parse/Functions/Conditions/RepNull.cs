@@ -35,8 +35,8 @@ namespace Framework.Parse.Functions.Conditions
 			{
 				return ifVal;
 			}
-			// Blank text after trimming is replaced.
-			if(ifVal.ToString().Trim().Length == 0)
+			// A null value or blank text after trimming is replaced.
+			if(ifVal == null || ifVal.ToString().Trim().Length == 0)
 				return replaceTo;
 			return ifVal;
 
