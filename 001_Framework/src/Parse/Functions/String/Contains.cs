@@ -540,16 +540,18 @@ public class Contains : boolOperatorBase, iParseOperator
                     }
                     else
                     {
-                        // Shorter values are padded with leading zeros: 42 with "5P0" gives
-                        // "00042".
+                        // Shorter values are padded with leading zeros after any minus sign: 42
+                        // with "5P0" gives "00042", -42 gives "-0042".
                         int nLength = val0.Length;
                         for (long l = 0; l < nNumOfDigits - nLength; l++)
                         {
-                            val0 = "0" + val0;
+                            val0 = val0.Insert(val0.StartsWith("-") ? 1 : 0, "0");
                         }
                         return val0;
                     }
                 }
+                // Any other format is an ordinary numeric format.
+                return ((IFormattable)val1).ToString(theFormat,NumberFormatInfo.InvariantInfo);
             }
             else
                 if (valueType == typeof(DateTime))
