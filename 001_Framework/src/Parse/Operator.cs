@@ -132,7 +132,7 @@ namespace Framework.Parse
 	}
 	/// <summary>
 	/// Argument stack whose count is a cursor into _values: popping moves the cursor without
-	/// removing items, so Reset can restore every pushed value.
+	/// removing items, and pushing inserts at the cursor, so Reset can restore every pushed value.
 	/// </summary>
 	[Serializable]
 	public class OperatorParamsClass : OperatorParams, IEnumerable
@@ -209,7 +209,7 @@ namespace Framework.Parse
 		private int _index;
 		public void Push(Value o)
 		{
-			_values.Add(o);
+			_values.Insert(_index, o);
 			_index ++;
 		}
 
@@ -220,11 +220,10 @@ namespace Framework.Parse
 
 		public Value PopValueObject()
 		{
-			// The cursor is decremented before the check, so an empty pop throws and leaves it at
-			// -1.
-			_index--;
-			if (_index < 0)
+			// An empty pop throws and leaves the cursor at 0.
+			if (_index == 0)
 				throw new Exception("Not enough paramenters");
+			_index--;
 			
 			return _values[_index] as Value;
 		}
@@ -252,8 +251,8 @@ namespace Framework.Parse
 		}
 
         /// <summary>
-        /// paramNumber counts from the last pushed value and ignores the cursor: 1 is the top of
-        /// the full list.
+        /// paramNumber counts from the top of the full list and ignores the cursor: 1 is its
+        /// topmost value.
         /// </summary>
         public Type GetReturnTypeOf(int paramNumber)
         {
