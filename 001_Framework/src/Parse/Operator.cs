@@ -101,8 +101,8 @@ namespace Framework.Parse
 
 		public internalOperator GetOperatorFor(string expressionName)
 		{
-			// Names match after ToUpper on both sides, which uses the current culture.
-			if (expressionName.ToUpper() == _originalOperator.Operator.ToUpper())
+			// Names match after ToUpperInvariant on both sides, whatever the current culture.
+			if (expressionName.ToUpperInvariant() == _originalOperator.Operator.ToUpperInvariant())
 				return this;
 
 			return null;
