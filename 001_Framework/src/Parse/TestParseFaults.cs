@@ -32,9 +32,23 @@ namespace Framework.Parse
 		[TestCase("DaysBetween(ToDate('19760616', 'yyyyMMdd'), ToDate('19760618', 'yyyyMMdd')) + 1", 3)]
 		[TestCase("MonthsBetween(ToDate('19760616', 'yyyyMMdd'), ToDate('19760616', 'yyyyMMdd')) + 1", 1)]
 		[TestCase("DayOfWeek(ToDate('20240616', 'yyyyMMdd')) + 1", 1)]
+		[TestCase("RepNull(If(1 = 2, 'x'), 'y')", "y")]
+		[TestCase("ToString(42, '0.00')", "42.00")]
 		public void TestSlips(string expression, object expected)
 		{
 			_parse.Assert(expected, expression);
+		}
+
+		[Test]
+		public void TestPushAfterPop()
+		{
+			OperatorParamsClass val = new OperatorParamsClass();
+			val.Push(new StringValueClass("a"));
+			val.Push(new StringValueClass("b"));
+			Assert.AreEqual("b", val.Pop());
+			val.Push(new StringValueClass("c"));
+			Assert.AreEqual("c", val.Pop());
+			Assert.AreEqual("a", val.Pop());
 		}
 
 		[TestCase("AddMinutes(DateNow, 1)")]
