@@ -22,8 +22,9 @@ namespace Framework.Parse.Functions.Date
 	
 		public object Calc(OperatorParams val)
 		{
-			// First argument must already be a DateTime; the day count may be fractional.
-			return ((DateTime) val.Pop()).AddDays(Convert.ToDouble(val.Pop()));
+			// The date argument goes through Convert.ToDateTime, so date text is accepted too; the day
+			// count may be fractional.
+			return Convert.ToDateTime(val.Pop()).AddDays(Convert.ToDouble(val.Pop()));
 		}
 	}
 }
