@@ -74,7 +74,7 @@ namespace Framework.Parse
 			{
 				if (FrameWorkTypes.String.Contains("1234567890+-",text[0]))
 				{
-					return new DecimalValueClass(decimal.Parse(text));
+					return new DecimalValueClass(decimal.Parse(text,System.Globalization.CultureInfo.InvariantCulture));
 				}
 				return null;
 			}
@@ -89,7 +89,7 @@ namespace Framework.Parse
 
 		public string GetExpression()
 		{
-			return _o.ToString();
+			return _o.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public Type GetReturnType()
