@@ -14,6 +14,11 @@ namespace Framework.Collections
 		/// Until Bind is called, observers are stored here and enumeration yields nothing.
 		/// </summary>
 		ListChangePublisher _target = new unBound();
+		/// <summary>
+		/// Every observer, kept after Bind too, so that each Bind moves them all from the previous
+		/// target to the new one.
+		/// </summary>
+		unBound _observers = new unBound();
 
 		public ListChangePublisherPlaceHolder()
 		{
@@ -23,11 +28,13 @@ namespace Framework.Collections
 
 		public void AddListChangeObserver(ListChangeObserver observer)
 		{
+			_observers.AddListChangeObserver (observer);
 			_target.AddListChangeObserver (observer);
 		}
 
 		public void RemoveListChangeObserver(ListChangeObserver observer)
 		{
+			_observers.RemoveListChangeObserver (observer);
 			_target.RemoveListChangeObserver (observer);
 		}
 
@@ -43,11 +50,9 @@ namespace Framework.Collections
 		#endregion
 
 		public void Bind (ListChangePublisher target) {
-			// Works only once: after the first Bind the target is no longer an unBound, so a
-			// second call fails on the null reference.
-			unBound publisher = _target as unBound;
+			ListChangePublisher previous = _target;
 			_target = target;
-			publisher.TransferYourObservers (target);
+			_observers.TransferYourObservers (previous, target);
 		}
 
 		private class unBound :ListChangePublisher
@@ -78,11 +83,12 @@ namespace Framework.Collections
 			}
 			#endregion
 
-			public void TransferYourObservers(ListChangePublisher toTarget)
+			public void TransferYourObservers(ListChangePublisher fromTarget, ListChangePublisher toTarget)
 			{
 				foreach (ListChangeObserver o in _changeObservers) {
-					// Each observer rebuilds before it is registered, so it takes in the new
-					// target's items and then receives its changes.
+					// Each observer leaves the previous target and rebuilds before it is registered,
+					// so it takes in the new target's items and then receives only its changes.
+					fromTarget.RemoveListChangeObserver (o);
 					o.ReBuild();
 					toTarget.AddListChangeObserver (o);
 				}

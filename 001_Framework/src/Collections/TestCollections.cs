@@ -26,6 +26,13 @@ namespace Framework.Collections
 			source.Remove("a");
 			CollectionAssert.AreEqual(new object[] { "c", "b" }, list);
 			CollectionAssert.AreEqual(new object[] { "c", "b" }, copy);
+			ArrayVar other = ArrayVar.Create();
+			other.Add("x");
+			holder.Bind(other);
+			source.Add("d");
+			other.Add("y");
+			CollectionAssert.AreEqual(new object[] { "x", "y" }, list);
+			CollectionAssert.AreEqual(new object[] { "x", "y" }, copy);
 		}
 
 		[Test]
