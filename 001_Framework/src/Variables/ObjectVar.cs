@@ -333,6 +333,8 @@ class OptionSupport : IEnumerable, VarWithOptions{
 
 	public void SetControl(ControlWithOptions c){
 		if(_changeObserver == null){
+			// A control attached before any options starts from an empty list.
+			if(_originalOptions == null) SetOptions(ArrayVar.Create());
 			ResetChangeObserver();
 		}
 		c.SetOptionList(_options);

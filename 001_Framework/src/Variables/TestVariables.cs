@@ -37,6 +37,17 @@ namespace Framework.Variables
 			public void GetObjectData(SerializationInfo info, StreamingContext context) { _vars.Serialize(info); }
 		}
 
+		class Pair : VariableContainerBase
+		{
+			public StringVar A = new StringVar("A", ""), B = new StringVar("B", ""), Shown = new StringVar("Shown", "");
+			public Pair() : base("Pair")
+			{
+				AddContainedVariable(A, "", "A");
+				AddContainedVariable(B, "", "B");
+				AddNonSerializableContainedVariable(Shown, "");
+			}
+		}
+
 		[Test]
 		public void TestPrecisionAndUndo()
 		{
@@ -86,6 +97,24 @@ namespace Framework.Variables
 		}
 
 		[Test]
+		public void TestObjectVarDisplayedBeforeOptions()
+		{
+			ObjectVar choice = ObjectVar.Create("Choice");
+			System.Windows.Forms.Form form = new System.Windows.Forms.Form();
+			Framework.UI.WindowsForms.ControlBridgeToArea area = new Framework.UI.WindowsForms.ControlBridgeToArea(form);
+			area.Add(choice);
+			area.Apply();
+			choice.SetOptions(new object[] { "a", "b" });
+			System.Windows.Forms.ComboBox combo = null;
+			foreach (System.Windows.Forms.Control c in form.Controls)
+			{
+				combo = c as System.Windows.Forms.ComboBox ?? combo;
+			}
+			Assert.AreEqual(2, combo.Items.Count);
+			form.Dispose();
+		}
+
+		[Test]
 		public void TestSerializeAndStore()
 		{
 			string file = Path.GetTempFileName();
@@ -107,6 +136,14 @@ namespace Framework.Variables
 			XMLSaver.SaveToXml(d.S, "s", file, System.Text.Encoding.UTF8);
 			XMLSaver.LoadFromXml(loaded, "s", file, System.Text.Encoding.UTF8);
 			Assert.AreEqual("text", loaded.Val);
+			Pair pair = new Pair();
+			pair.A.Val = "a";
+			pair.B.Val = "b";
+			pair.Shown.Val = "shown";
+			XMLSaver.SaveToXml(pair, "pair", file, System.Text.Encoding.UTF8);
+			Pair loadedPair = new Pair();
+			XMLSaver.LoadFromXml(loadedPair, "pair", file, System.Text.Encoding.UTF8);
+			Assert.AreEqual(new object[] { "a", "b", "" }, new object[] { loadedPair.A.Val, loadedPair.B.Val, loadedPair.Shown.Val });
 			File.Delete(file);
 		}
 	}

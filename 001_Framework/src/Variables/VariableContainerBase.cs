@@ -81,15 +81,17 @@ public abstract class VariableContainerBase : Variable
 		}
 
 		/// <summary>
-		/// Save and load ignore the serialize flag and the suffix, so every child is written under
-		/// the same name.
+		/// Save and load follow the serialize flag too; the suffix is joined to the name without a
+		/// space, since the name becomes an XML element name.
 		/// </summary>
 		public void SaveTo (Saver saver, String name){
-			Var.SaveTo(saver, name);
+			if(!_serialize)return;
+			Var.SaveTo(saver, name + _serializeAdition);
 		}
 
 		public void LoadFrom (Loader loader, string name){
-			Var.LoadFrom(loader, name);
+			if(!_serialize)return;
+			Var.LoadFrom(loader, name + _serializeAdition);
 		}
 	}
 
