@@ -26,6 +26,12 @@ namespace Framework
 		static DataTable _dt { get { return _ds.Tables[_tableName];}}
 
 		/// <summary>
+		/// False when the file exists but could not be read, so that saving does not overwrite the
+		/// translations stored in it.
+		/// </summary>
+		static bool _canSave = true;
+
+		/// <summary>
 		/// normal term, we assume the file will be saved from the code
 		/// </summary>
 		static string _fileName {get { return  System.Windows.Forms.Application.StartupPath + "\\LanguageSupport.xml" ; } }
@@ -39,7 +45,8 @@ namespace Framework
 			dt.Columns.Add(_translationColumn);
 			
 
-			// A missing or unreadable file is ignored, and the table starts empty.
+			// A missing or unreadable file is ignored, and the table starts empty; an unreadable
+			// one is also never written.
 			try
 			{
 				using (XmlTextReader reader = new XmlTextReader(_fileName))
@@ -50,6 +57,7 @@ namespace Framework
 			}
 			catch (System.Exception)
 			{
+				_canSave = !System.IO.File.Exists(_fileName);
 			}	
 		}
 
@@ -70,7 +78,8 @@ namespace Framework
 			else
 			{
 				// An unknown term is added with an empty translation, and the whole file is
-				// rewritten at once, so that it can be translated later.
+				// rewritten at once, so that it can be translated later. A file that could not be
+				// read is left as it is.
 				_dt.Rows.Add(new object[]{s,""});
 
 				SaveNewTerms();
@@ -96,7 +105,8 @@ namespace Framework
 
 		public static void SaveNewTerms()
 		{
-			_ds.WriteXml(_fileName);
+			if (_canSave)
+				_ds.WriteXml(_fileName);
 		}
 
 		public interface TranslationProvider

@@ -43,7 +43,27 @@ namespace Framework
 			Assert.AreEqual("A\u05D0", Framework.Text.Encoding.DetermineByContectOfFile(file).GetString(File.ReadAllBytes(file)));
 			File.WriteAllBytes(file, new byte[] { 0x80 });
 			Assert.AreEqual("\u05D0", Framework.Text.Encoding.DetermineByContectOfFile(file).GetString(File.ReadAllBytes(file)));
+			using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+			{
+				Assert.AreEqual("\u05D0", Framework.Text.Encoding.DetermineByContectOfFile(file).GetString(File.ReadAllBytes(file)));
+			}
 			File.Delete(file);
+		}
+
+		[Test]
+		public void TestMalformedLanguageFileIsKept()
+		{
+			string file = Path.Combine(Application.StartupPath, "LanguageSupport.xml");
+			MultiLengualSupport.Translate("TestFramework kept");
+			string good = File.ReadAllText(file);
+			string malformed = good.Substring(0, good.Length / 2);
+			File.WriteAllText(file, malformed);
+			typeof(MultiLengualSupport).TypeInitializer.Invoke(null, null);
+			MultiLengualSupport.Translate("TestFramework new term");
+			string after = File.ReadAllText(file);
+			File.WriteAllText(file, good);
+			typeof(MultiLengualSupport).TypeInitializer.Invoke(null, null);
+			Assert.AreEqual(malformed, after);
 		}
 
 		[Test]

@@ -30,7 +30,7 @@ namespace Framework.Text
 		/// </summary>
 		public static System.Text.Encoding DetermineByContectOfFile(string fileName)
 		{
-			using (Stream stream = new FileStream(fileName,FileMode.Open))
+			using (Stream stream = new FileStream(fileName,FileMode.Open,FileAccess.Read,FileShare.ReadWrite))
 			{
 				int i;
 				while ((i = stream.ReadByte())>=0)
