@@ -20,7 +20,7 @@ namespace Framework
 		public static void WriteTimeLine(string text)
 		{
 			if (_lastTime == DateTime.MinValue)
-				WriteLine(text);
+				WriteLine("{0}",text);
 			else
 				WriteLine("{0}ms - {1}",(DateTime.Now - _lastTime).TotalMilliseconds,text);
 			_lastTime = DateTime.Now;
@@ -89,7 +89,7 @@ namespace Framework
 				_name = name;
 				_start = DateTime.Now;
 
-				WriteLine("Start " + name);
+				WriteLine("Start {0}",name);
 			}
 
 			public void End()
