@@ -60,9 +60,6 @@ namespace com.torrimex.rte
                 
                 // in some cases, we lose the LastClickedMenuUid value, in Main context, and have to keep its value 
                 rotCtx.LastClickedMenuUid = firstCtx.LastClickedMenuUid;
-                // The menu uid is moved rather than copied: the new context takes it and the main
-                // context is reset to zero.
-                firstCtx.LastClickedMenuUid = 0;
             }
 
             return rotCtx;

@@ -114,6 +114,15 @@ namespace RteTests
 		}
 
 		[Test]
+		public void MenuPathOfTheMainContextIsKeptWhenAParallelContextStarts()
+		{
+			string output = RteRunner.PlayOnSampleTask(
+				"ReloadMenus 1 0 '<menus><menu name=\"Main\"><entry name=\"Report\" type=\"FLOW\" idx=\"3\"/></menu></menus>'",
+				"event MenuProgramSelectionEvent 1 'Idx=3;Uid=1;ParentMenu=CtlIdx=0' 2 False", "OnContextCreation 2 false", "EvalGetMenuPath 1 0 2");
+			StringAssert.Contains("rte: EvalGetMenuPath(1, 0, 2) -> \"Report\"\n", output);
+		}
+
+		[Test]
 		public void StatusBarFallsBackToMainProgramAndDisabledStateIsNotWritten()
 		{
 			string output = RteRunner.PlayOnSampleTask(
