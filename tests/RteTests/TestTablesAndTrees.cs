@@ -53,6 +53,12 @@ namespace RteTests
 		}
 
 		[Test]
+		public void NodeAddedByUserNeedsNoChildrenFromTheServer()
+		{
+			StringAssert.Contains("gui: CHILDREN_RETRIEVED 1 True\n", Play("AddTreeNode 20 0 0 true"));
+		}
+
+		[Test]
 		public void TimerTickReachesTheCore()
 		{
 			string output = Play("StartTimer 1 7 50", "wait 500", "StopTimer 1 7");

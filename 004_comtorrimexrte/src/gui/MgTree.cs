@@ -25,7 +25,7 @@ namespace com.torrimex.rte.gui
 
             // if the client implements it's own version of populating tree, that mean that we should'nt check if data is exist on server
             if (addedByUser)
-                node.setChildrenRetrieved(false);
+                node.setChildrenRetrieved(true);
             return node;
         }
 
