@@ -140,8 +140,10 @@ namespace com.torrimex.rte.tasks
 			Task retTask = null;
 			if (id != null)
 			{
-				// Reads the dictionary without taking _tasksCollectionLock.
-				_tasksCollection.TryGetValue(id, out retTask);
+				lock (_tasksCollectionLock)
+				{
+					_tasksCollection.TryGetValue(id, out retTask);
+				}
 			}
 			return retTask;
 		}
@@ -439,13 +441,13 @@ namespace com.torrimex.rte.tasks
 		{
 			List<MgFormBase> topMostFormsList = new List<MgFormBase>();
 			MgFormBase form;
-			Dictionary<string, Task>.ValueCollection taskObjects;
+			List<Task> taskObjects;
 
 			lock (_tasksCollectionLock)
 			{
-				// Only the live values view is taken under the lock, not a copy, so the loop below
-				// runs without the lock held.
-				taskObjects = _tasksCollection.Values;
+				// make a COPY - so the loop below runs without the lock held and is not affected by
+				// tasks added or removed meanwhile
+				taskObjects = new List<Task>(_tasksCollection.Values);
 			}
 			foreach (Task task in taskObjects)
 			{
