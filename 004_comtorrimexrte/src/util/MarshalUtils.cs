@@ -24,7 +24,7 @@ namespace com.torrimex.rte.util {
                     // Struct element types have TypeCode.Object, so each one is copied with
                     // StructureToPtr.
                     case TypeCode.Object:
-                        System.Runtime.InteropServices.Marshal.StructureToPtr(array.GetValue(i), (IntPtr)(((IntPtr)rRoot).ToInt64() + (i * iSizeOne)), true);
+                        System.Runtime.InteropServices.Marshal.StructureToPtr(array.GetValue(i), (IntPtr)(((IntPtr)rRoot).ToInt64() + (i * iSizeOne)), false);
 						break;
                     case TypeCode.Int32:
                         System.Runtime.InteropServices.Marshal.WriteInt32((IntPtr)(((IntPtr)rRoot).ToInt64() + (i * iSizeOne)), (int)array.GetValue(i));
