@@ -109,6 +109,7 @@ namespace Framework.FormEditor
 		{
 			Pen p = GetSelectedPen();
 			_g.DrawLine(p,OffSet(a) , OffSet(b));
+			p.Dispose();
 		}
 
 		private Pen GetSelectedPen()
@@ -163,13 +164,16 @@ namespace Framework.FormEditor
 			if(_rightToLeft)
 			{
 				// Under right-to-left, Near and Far swap so text hugs the mirrored side; Center
-				// stays. The caller's format is changed in place.
+				// stays. The swap is made on a copy, so the caller's format is left as it was.
+				format = (StringFormat)format.Clone();
 				format.Alignment =(format.Alignment == StringAlignment.Near)?StringAlignment.Far:
 				(format.Alignment == StringAlignment.Far)?StringAlignment.Near:
 					format.Alignment;
 			}
 			_g.DrawString(s,font,brushString,OffSet(layoutRectangle),format);
 			brushString.Dispose();
+			if(_rightToLeft)
+				format.Dispose();
 		}
 
 		public void DrawLine(PointF a, PointF b) 

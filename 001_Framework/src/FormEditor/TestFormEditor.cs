@@ -125,6 +125,25 @@ namespace Framework.FormEditor
 			Assert.AreEqual(firstInk[0], firstInk[1]);
 		}
 
+		[Test]
+		public void RightToLeftBoardDrawsTextOnTheSameSideEachTime()
+		{
+			StringFormat format = new StringFormat();
+			ArrayList firstInk = new ArrayList();
+			for (int i = 0; i < 2; i++)
+			{
+				Bitmap page = new Bitmap(400, 100);
+				using (Graphics g = Graphics.FromImage(page))
+					new GraphicsBridgeToDrawingBoard(g, 100, true).DrawString("Hello", new Font("Arial", 12), Color.Black, new RectangleF(0, 0, 100, 10), format);
+				int x = 0;
+				while (x < page.Width && !HasInk(page, x))
+					x++;
+				firstInk.Add(x);
+			}
+			Assert.Greater((int) firstInk[0], 10);
+			Assert.AreEqual(firstInk[0], firstInk[1]);
+		}
+
 		private static bool HasInk(Bitmap page, int x)
 		{
 			for (int y = 0; y < page.Height; y++)
