@@ -158,8 +158,9 @@ namespace Framework.FormEditor {
         }
 
         /// <summary>
-        /// Clears that canvas's marks and detaches its mark manager before dropping the entry.
-        /// Removing a canvas that was never added does nothing.
+        /// Clears that canvas's marks, in its own list and in the combined one, and detaches its
+        /// mark manager before dropping the entry. Removing a canvas that was never added does
+        /// nothing.
         /// </summary>
         public void RemoveCanvas(Canvas c) {
             if (!_canvasesMarkings.Contains(c)) {
@@ -368,8 +369,12 @@ namespace Framework.FormEditor {
             }
 
             internal void UnRegister() {
+                foreach (MarkedElement e in _markedElements) {
+                    _parent._markedElements.Remove(e);
+                }
                 UnMarkAll();
                 _canvas.RemoveMarkManager(this);
+                _parent.SetButtonsEnabaling();
             }
 
             /// <summary>

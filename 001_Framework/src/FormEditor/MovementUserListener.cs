@@ -21,8 +21,9 @@ namespace Framework.FormEditor {
         }
 
         public override void MouseMoved(User user) {
-            // Ignores move events that report the start position, so they do not count as a drag.
-            if (user.Position == _startLocation)
+            // Ignores move events that report the start position before any drag, so they do not
+            // count as one; once dragged, a return to the start simulates a zero move.
+            if (user.Position == _startLocation && !_moved)
                 return;
             _moved = true;
             PointF p = user.Position;

@@ -33,6 +33,18 @@ namespace Framework.FormEditor
 				_listener.MouseUp(this);
 			}
 
+			public void DragAndBack(float x, float y, float viaX, float viaY)
+			{
+				_position = new PointF(x, y);
+				_listener.MouseMoved(this);
+				_listener.MouseDown(this);
+				_position = new PointF(viaX, viaY);
+				_listener.MouseMoved(this);
+				_position = new PointF(x, y);
+				_listener.MouseMoved(this);
+				_listener.MouseUp(this);
+			}
+
 			public void CursorResizeLeftRight() {}
 			public void CursorResizeTopBottom() {}
 			public void CursorResizeTopLefBottomRight() {}
@@ -76,6 +88,32 @@ namespace Framework.FormEditor
 
 			manager.RemoveMarkedElements();
 			Assert.IsNull(canvas.Find(element));
+		}
+
+		[Test]
+		public void RemovedCanvasLeavesNothingMarked()
+		{
+			CanvasClass canvas = new CanvasClass();
+			MarkedElementsManagerClass manager = new MarkedElementsManagerClass();
+			manager.AddCanvas(canvas);
+			canvas.Add(new DrawableElements.Elements.Rectangle(), new PointF(10, 10));
+			new TestUser(canvas).Drag(5, 5, 150, 90);
+			Assert.IsTrue(manager.HasMarkedElements());
+
+			manager.RemoveCanvas(canvas);
+			Assert.IsFalse(manager.HasMarkedElements());
+		}
+
+		[Test]
+		public void ElementDraggedBackToTheStartStaysThere()
+		{
+			CanvasClass canvas = new CanvasClass();
+			new MarkedElementsManagerClass().AddCanvas(canvas);
+			RectangularShape a = canvas.Add(new DrawableElements.Elements.Rectangle(), new PointF(10, 10));
+			TestUser user = new TestUser(canvas);
+			user.Drag(5, 5, 150, 90);
+			user.DragAndBack(12, 12, 17, 17);
+			Assert.AreEqual(new PointF(10, 10), a.Location);
 		}
 
 		[Test]
