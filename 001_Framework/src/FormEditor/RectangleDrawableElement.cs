@@ -3,6 +3,8 @@ using System.Collections;
 using System.Drawing;
 using Framework.UI.Positioning;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
 using Framework.Variables;
 
 namespace Framework.FormEditor
@@ -405,9 +407,13 @@ namespace Framework.FormEditor
 		/// </summary>
 		public DrawableElement Duplicate()
 		{
-			// The new copy shares the same inner element and is not a deep copy, so editing one
-			// also changes the other.
-			RectangleDrawableElement ret = new RectangleDrawableElement(_element , _sizeCalculatorProvider);
+			// The new copy gets its own inner element, copied through serialization, so editing
+			// one leaves the other as it was.
+			MemoryStream stream = new MemoryStream();
+			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Serialize(stream , _element);
+			stream.Position = 0;
+			RectangleDrawableElement ret = new RectangleDrawableElement((SimpleDrawableElement)formatter.Deserialize(stream) , _sizeCalculatorProvider);
 			ret._location.Val = _location.Val;
 			ret._size.Val = _size.Val;
 			return ret;

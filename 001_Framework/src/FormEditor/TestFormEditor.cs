@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Framework.Printing;
 using Framework.UI;
+using Framework.Variables;
 using NUnit.Framework;
 
 namespace Framework.FormEditor
@@ -114,6 +115,33 @@ namespace Framework.FormEditor
 			user.Drag(5, 5, 150, 90);
 			user.DragAndBack(12, 12, 17, 17);
 			Assert.AreEqual(new PointF(10, 10), a.Location);
+		}
+
+		private class TestArea : Area
+		{
+			public StringVar Text;
+			public void Add(params DisplayableVariable[] vars)
+			{
+				foreach (DisplayableVariable v in vars)
+					if (v is StringVar)
+						Text = (StringVar) v;
+			}
+		}
+
+		private static StringVar TextOf(DrawableElement element)
+		{
+			TestArea area = new TestArea();
+			element.ShowProperties(area);
+			return area.Text;
+		}
+
+		[Test]
+		public void EditingADuplicateLeavesTheOriginal()
+		{
+			CanvasClass canvas = new CanvasClass();
+			DrawableElement original = (DrawableElement) canvas.Add(new DrawableElements.Elements.Text("Hello"));
+			TextOf(original.Duplicate()).Val = "Changed";
+			Assert.AreEqual("Hello", TextOf(original).Val);
 		}
 
 		[Test]
