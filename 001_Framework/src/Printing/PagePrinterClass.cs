@@ -138,11 +138,6 @@ namespace Framework.Printing
 
 			InternalPrint(command);
 			_lastWasDataPrining=false;
-			
-			if (PageCount>1)
-			{
-				_wasDataPrintedInThisPage=true;
-			}
 		}
 
 		private void InternalPrint(PrintCommand command)

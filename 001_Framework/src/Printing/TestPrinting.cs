@@ -182,6 +182,19 @@ namespace Framework.Printing
 			Assert.AreEqual(2,p.PageCount);
 		}
 
+		[Test]
+		public void TestNewDataPageAfterTitleOnSecondPage()
+		{
+			PagePrinterClass p=new PagePrinterClass();
+			p.PrintData(CreatePrintCommand("Data"));
+			p.NewDataPage();
+			p.Print(CreatePrintCommand("title"));
+			p.NewDataPage();
+			p.PrintData(CreatePrintCommand("Data"));
+			Assert.AreEqual(2,p.PageCount);
+			Assert.AreEqual("Data",p.GetPrintCommandString(1,1));
+		}
+
 		private class logCommand:GraphicsPrintCommand,PrintingCommand
 		{
 			private string _name;
