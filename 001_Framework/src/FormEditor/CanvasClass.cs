@@ -296,6 +296,7 @@ namespace Framework.FormEditor {
             public stamParent() {
                 System.Windows.Forms.Control c = new System.Windows.Forms.Control();
                 _g = new GraphicsBridgeToDrawingBoard(c.CreateGraphics(), 0.0f, false);
+                c.Dispose();
             }
 
             public SizeCalcualtorHelper GetSizeCalcualtorHelper() {

@@ -241,13 +241,14 @@ namespace Framework.FormEditor
 							this.ClientRectangle);
 
 				// Draw to the back buffer
-				myBuffer.Graphics.FillRectangle(Brushes.White,ClientRectangle);
-				// The back buffer is cleared white first, so the grey of a non-printed canvas
-				// appears only outside painting.
+				myBuffer.Graphics.Clear(BackColor);
+				// The back buffer is cleared to the back colour first: white for a canvas that
+				// goes to print, light grey for the others.
 				_canvas.Paint(new GraphicsBridgeToDrawingBoard(myBuffer.Graphics,_canvas.Width,_canvas.RightToLeft),true);
 
 				// Render the contents of the BufferedGraphics instance to the screen
                myBuffer.Render(e.Graphics);
+				myBuffer.Dispose();
 
 			}
 			public void DrawingChanged() 

@@ -88,7 +88,8 @@ namespace Framework.FormEditor.DrawableElements.Elements
 		{
 			// The background and border are painted first so the text is drawn on top.
 			_baseElement.Paint(g , rect);
-			g.DrawString(_text , _font.Val , _color.Val , rect , GetStringFormat());
+			using (StringFormat format = GetStringFormat())
+				g.DrawString(_text , _font.Val , _color.Val , rect , format);
 		}
 
 		private StringFormat GetStringFormat()
