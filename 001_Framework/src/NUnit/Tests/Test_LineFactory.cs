@@ -31,6 +31,7 @@ namespace NUnit.Tests
 		/// A pair of end points with different X and different Y is expected to give a slanted
 		/// line, not a vertical or horizontal one.
 		/// </summary>
+		[Test]
 		public void TestNonVerticalLine()
 		{
 			System.Drawing.Point Pt1, Pt2;
@@ -46,6 +47,7 @@ namespace NUnit.Tests
 		/// <summary>
 		/// A pair of end points with equal Y and different X is expected to give a horizontal line.
 		/// </summary>
+		[Test]
 		public void TestHorizontalLine()
 		{
 			System.Drawing.Point Pt1, Pt2;
