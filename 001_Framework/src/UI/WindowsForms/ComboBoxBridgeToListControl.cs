@@ -103,7 +103,11 @@ namespace Framework.UI.WindowsForms
 			}
 			
 			
+			// Suspended, so clearing the selection is not reported as a user edit and _val is kept.
+			bool suspend = _suspend;
+			_suspend = true;
 			_comboBox.SelectedIndex = -1;
+			_suspend = suspend;
 		}
         
 		public void SetOptionList(Framework.Collections.ListChangePublisher i)

@@ -52,7 +52,7 @@ namespace Framework.UI.WindowsForms{
         }
 
         private void _listView_SelectedIndexChanged(object sender, EventArgs e){
-            // The flag blocks re-entry from listener reactions and from list rebuilds. Here an
+            // The flag blocks re-entry from listener reactions, list rebuilds and SetValue. Here an
             // empty selection reports a null value, once.
             if (_suspend) return;
             _suspend = true;
@@ -78,7 +78,11 @@ namespace Framework.UI.WindowsForms{
             }
 
             _val = val;
+            // Suspended, so this programmatic change is not reported back to the listener.
+            bool suspend = _suspend;
+            _suspend = true;
             SelectCurrentValue();
+            _suspend = suspend;
         }
 
         private void SelectCurrentValue(){
@@ -137,8 +141,8 @@ namespace Framework.UI.WindowsForms{
         }
 
         public void ResumeAfterListChanged(){
-            _suspend = false;
             SelectCurrentValue();
+            _suspend = false;
         }
 
         #endregion
