@@ -166,16 +166,22 @@ namespace Framework.UI.WindowsForms.MenuAndToolbar
         {
             ToolBarButton b = new ToolBarButton();
             b.Style = ToolBarButtonStyle.Separator;
-            _tb.Buttons.Add(b);
+            ToolBar.Buttons.Add(b);
         }
 
         /// <summary>
-        /// A menu item whose text is "-" is drawn by Windows Forms as a separator line.
+        /// A menu item whose text is "-" is drawn by Windows Forms as a separator line. An empty
+        /// location puts it straight on the main menu bar, as in AddItemToMenu.
         /// </summary>
         public void AddMenuSeperator(string location)
         {
             MenuItem m = new MenuItem();
             m.Text = "-";
+            if (location == "")
+            {
+                Menu.MenuItems.Add(m);
+                return;
+            }
             GetMenuItemForLocation(location).MenuItems.Add(m);
         }
 
