@@ -247,10 +247,13 @@ namespace Framework.UI.WindowsForms
 
             /// <summary>
             /// Selects the item under the point where the drag started, because the drag can begin
-            /// before the click has moved the selection.
+            /// before the click has moved the selection. A drag from the empty area below the items
+            /// carries no data.
             /// </summary>
             public object GetDragData(Point startDragLocation, Point currentLocation)
             {
+                if (_parent._listbox.IndexFromPoint(startDragLocation) == -1)
+                    return null;
                 _parent._listbox.SetSelected(_parent._listbox.IndexFromPoint(startDragLocation), true);
                 return _parent._listbox.SelectedItem;
             }
