@@ -118,8 +118,8 @@ namespace Framework.UI.WindowsForms
 
 
 			// Controls are disposed before Clear, because Controls.Clear removes them without
-			// disposing them.
-			foreach(Control control in _workArea.Controls)
+			// disposing them. A copy is walked, since each Dispose removes its control.
+			foreach(Control control in new System.Collections.ArrayList(_workArea.Controls))
 			{
 				if(control!=null)
 					control.Dispose();

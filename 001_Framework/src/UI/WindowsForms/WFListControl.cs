@@ -94,9 +94,10 @@ namespace Framework.UI.WindowsForms
 
 			_lastDisplayedItem = newItem;
 			_detailPanel. SuspendLayout();
-			foreach (Control c in _detailPanel.Controls)
+			foreach (Control c in new System.Collections.ArrayList(_detailPanel.Controls))
 			{
 				// Old detail controls are disposed, not just removed, so their handles are freed.
+				// A copy is walked, since each Dispose removes its control.
 				if (c != null) c.Dispose();
 			}
 			_detailPanel.Controls.Clear();
