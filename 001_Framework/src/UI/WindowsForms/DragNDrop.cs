@@ -148,6 +148,13 @@ namespace Framework.UI.WindowsForms
 				c.AllowDrop = true;
 				c.DragDrop += new DragEventHandler(myPanel_DragDrop);
 				c.DragOver += new DragEventHandler(myPanel_DragOver);
+				c.Disposed += new EventHandler(c_Disposed);
+			}
+
+			// A disposed control leaves the table, so neither it nor its decorator is kept.
+			private void c_Disposed(object sender, EventArgs e)
+			{
+				_dropDecorators.Remove(_c);
 			}
 
 
