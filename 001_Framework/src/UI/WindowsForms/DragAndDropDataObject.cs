@@ -29,8 +29,7 @@ namespace Framework.UI.WindowsForms
 		{
 			if (this.GetDataPresent( format ))
 				return this._data;
-			// A missing format returns false, not null, unlike the Type overload.
-			return false;
+			return null;
 		}
 
 		/// <summary>
