@@ -195,8 +195,8 @@ namespace Framework.UI.WindowsForms
 
 			public object GetDragData(Point startDragLocation, Point currentLocation)
 			{
-				// Returns no data until the pointer leaves the starting item, so a click inside
-				// one row never starts a drag.
+				// Drag data is only offered while the pointer is still on the starting row when
+				// it leaves the drag box, as for the selected list in ListControlBase.
 				if (_parent.optionsList.IndexFromPoint(startDragLocation) != _parent.optionsList.IndexFromPoint(currentLocation)) 
 				{
 					return null;
