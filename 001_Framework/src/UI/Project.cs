@@ -361,25 +361,39 @@ namespace Framework.UI
 			}
 
 			/// <summary>
-			/// Callers must check CanUndo first, because Pop on an empty Stack throws
+			/// Callers must check CanUndo first, because Peek on an empty Stack throws
 			/// InvalidOperationException.
 			/// </summary>
 			public void UndoLastCommand()
 			{
-				InnerCommandWrapper wrapper = _undo.Pop() as InnerCommandWrapper;
+				InnerCommandWrapper wrapper = _undo.Peek() as InnerCommandWrapper;
 				_suspendNewRegistrations = true;
-				wrapper.UndoEntireCommand();
-				_suspendNewRegistrations = false;
+				try
+				{
+					wrapper.UndoEntireCommand();
+				}
+				finally
+				{
+					_suspendNewRegistrations = false;
+				}
+				_undo.Pop();
 				_redo.Push(wrapper);
 				_parent.RefreshActions();
 			}
 
 			public void RedoLastCommand()
 			{
-				InnerCommandWrapper wrapper = _redo.Pop() as InnerCommandWrapper;
+				InnerCommandWrapper wrapper = _redo.Peek() as InnerCommandWrapper;
 				_suspendNewRegistrations = true;
-				wrapper.RedoEntireCommand();
-				_suspendNewRegistrations = false;
+				try
+				{
+					wrapper.RedoEntireCommand();
+				}
+				finally
+				{
+					_suspendNewRegistrations = false;
+				}
+				_redo.Pop();
 				_undo.Push(wrapper);
 				_parent.RefreshActions();
 			}
@@ -895,6 +909,57 @@ namespace Framework.UI
 		{
 			_a.Val = "a2";
 			_a.Val = "a3";
+		}
+
+		/// <summary>
+		/// An Undo or Redo that throws keeps its entry and leaves later commands recorded.
+		/// </summary>
+		[Test]
+		public void UndoAndRedoThatThrowKeepTheEntryAndLaterCommands()
+		{
+			FailingOnceCommand failing = new FailingOnceCommand();
+			UndoClass.UndoProvider.RegisterUndoableCommand(failing, "Failing");
+
+			Assert.Throws<InvalidOperationException>(() => _undo.Undo());
+			_a.Val = "a1";
+			Assert.AreEqual("a1", _a.Val);
+			_undo.Undo();
+			Assert.AreEqual("", _a.Val);
+			_undo.Undo();
+			Assert.IsFalse(_undo.CanUndo, "can UNDO");
+
+			failing.Fail = true;
+			Assert.Throws<InvalidOperationException>(() => _undo.Redo());
+			_undo.Redo();
+			_undo.Redo();
+			Assert.AreEqual("a1", _a.Val);
+			_b.Val = "b1";
+			Assert.AreEqual("b1", _b.Val);
+		}
+
+		private class FailingOnceCommand : UndoableCommand
+		{
+			public bool Fail = true;
+
+			public void Run()
+			{
+				if (Fail && _runs++ > 0)
+				{
+					Fail = false;
+					throw new InvalidOperationException("Redo failed");
+				}
+			}
+
+			public void Undo()
+			{
+				if (Fail)
+				{
+					Fail = false;
+					throw new InvalidOperationException("Undo failed");
+				}
+			}
+
+			int _runs;
 		}
 
 		
