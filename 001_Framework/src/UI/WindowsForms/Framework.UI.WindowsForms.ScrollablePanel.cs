@@ -33,6 +33,7 @@ namespace Framework.UI.WindowsForms
 
         protected override void OnSizeChanged(EventArgs e)
         {
+            base.OnSizeChanged(e);
             CalcScroll();
         }
 

@@ -240,6 +240,17 @@ namespace Framework.UI.WindowsForms
 		}
 
 		[Test]
+		public void ResizedScrollablePanelLaysOutAndRaisesSizeChanged()
+		{
+			ScrollablePanel panel = new ScrollablePanel();
+			int sizeChanges = 0;
+			panel.SizeChanged += delegate { sizeChanges++; };
+			panel.Size = new Size(120, 80);
+			Assert.AreEqual(1, sizeChanges);
+			Assert.AreEqual(panel.ClientSize, panel.Controls[0].Size);
+		}
+
+		[Test]
 		public void WizardStepsThroughTwoSteps()
 		{
 			Wizard wizard = WizardClass.WizardFactory.CreateWizard("Wizard");
