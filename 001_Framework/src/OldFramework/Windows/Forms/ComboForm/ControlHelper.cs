@@ -41,7 +41,7 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 				_comboForm.Show(acordingToThisString , getMyRectangleAcordingToScreen(),_control.Font ,autoSelectFirstValue);
 				// Move, resize and leave handlers go on the control and every ancestor, so the
 				// list follows the control. They are attached only when the list goes from hidden
-				// to visible.
+				// to visible, and ComboClosed takes them off again.
 				if (!wasVisible && visible) 
 				{
 					Control c = _control;
@@ -175,6 +175,15 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 			Form myForm = _control.FindForm();
 			myForm.AcceptButton = _oldAcceptButton;
 			myForm.CancelButton = _oldCancelButton;
+			Control c = _control;
+			while (c != null )
+			{
+				c.LocationChanged -=new EventHandler(_control_Move);
+				c.SizeChanged -=new EventHandler(_control_Move);
+				c.Leave -=new EventHandler(_control_Leave);
+				c = c.Parent;
+			}
+			myForm.Deactivate -=new EventHandler(_control_Leave);
 		}
 		#endregion
 	}
