@@ -77,9 +77,9 @@ namespace Framework.OldFramework.Windows.Forms
 						break;
 				}
 			}
-			// Shift+Delete cuts and Shift+Insert pastes. This runs whether or not Ctrl was also
-			// held.
-			if (e.Shift) {
+			// Shift+Delete cuts and Shift+Insert pastes. This also runs with Ctrl held when the
+			// Ctrl keys above took no action.
+			if (e.Shift && !e.Handled) {
 				e.Handled = true;
 				switch (e.KeyCode) {
 					case Keys.Delete:

@@ -32,7 +32,7 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 		#endregion
 		#region overidden functions from object
 		/// <summary>
-		/// Equality and ordering use only the display text. obj must be a
+		/// Equality, hashing and ordering use only the display text. obj must be a
 		/// ComboFormPresentableObject.
 		/// </summary>
 		public override bool Equals(object obj)
@@ -42,7 +42,7 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return _s == null ? 0 : _s.GetHashCode ();
 		}
 		#endregion
 		#region IComparable Members

@@ -186,9 +186,9 @@ namespace  Framework.OldFramework.Windows.Forms.ComboForm
 				// Shows at most 7 rows plus 2 pixels. With a 13-pixel font and 10 items, that is
 				// 93. Near the bottom of the working area it shrinks to fit.
 				int i = _rowHeight * (list.Count>7?7:list.Count) +2;
-				if (i + _form.Top > Screen.FromRectangle(cr).WorkingArea.Height ) {
+				if (i + _form.Top > Screen.FromRectangle(cr).WorkingArea.Bottom ) {
 					Rectangle screen = Screen.FromRectangle(cr).WorkingArea;
-					i = screen.Height - _form.Top;
+					i = screen.Bottom - _form.Top;
 				}
 				_numOfVisibleRows = (int) Decimal.Floor((i / _rowHeight));
 				_form.Height = i;
@@ -211,9 +211,9 @@ namespace  Framework.OldFramework.Windows.Forms.ComboForm
 			int k = _form.ClientRectangle.Width;			
 			int y =0;
 		 	int j=0;
-			StringFormat fo = new StringFormat(  StringFormatFlags.NoWrap );
-			Brush br = new SolidBrush(SystemColors.Highlight);
-			Brush bre = new SolidBrush(SystemColors.HighlightText);
+			using (StringFormat fo = new StringFormat(  StringFormatFlags.NoWrap ))
+			using (Brush br = new SolidBrush(SystemColors.Highlight))
+			using (Brush bre = new SolidBrush(SystemColors.HighlightText))
 			foreach (object o in list) {
 				string s2;
 				if (o is IComboFormPresentableObject) {
