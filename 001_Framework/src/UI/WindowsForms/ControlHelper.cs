@@ -21,6 +21,7 @@ namespace Framework.UI.WindowsForms
 		{
 			Graphics g = c.CreateGraphics();
 			SizeF textSize = g.MeasureString( c.Text , c.Font );
+			g.Dispose();
 			Size newControlSize = new Size( (int) Math.Ceiling( textSize.Width ) + extraWidth , (int) Math.Ceiling( textSize.Height ) );
 			Size clientArea = c.ClientRectangle.Size;
 			newControlSize = new Size( c.Width  + newControlSize.Width  - clientArea.Width ,

@@ -13,7 +13,7 @@ namespace Framework.UI.WindowsForms
         public void Run()
         {
             // A second run would add a second Load handler and reopen a form that is already
-            // closed.
+            // closed and disposed.
             if (_runned)
             {
                 throw new Exception("Cannot run the same pi twice (for now)");
@@ -22,6 +22,7 @@ namespace Framework.UI.WindowsForms
             _form.Load += new EventHandler(_form_Load);
             // Blocks here until EndedMyRun closes the form after the command has finished.
             _form.ShowDialog();
+            _form.Dispose();
             if (_exception != null)
             {
                 throw _exception;

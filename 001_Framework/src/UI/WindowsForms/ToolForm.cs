@@ -30,20 +30,22 @@ namespace Framework.UI.WindowsForms
             // Only the toolbar is used here; Add puts items on it without adding them to the menu.
             _tb = MenuAndToolbar.MenuAndToolbar.AttachMenuAndToolBarToFormWithOutToolbarNotations(_form);
             Forms.SetFormAsLocationStorable(_form, name);
-            _form.Closing += new System.ComponentModel.CancelEventHandler(_form_Closing);
+            _form.FormClosing += new FormClosingEventHandler(_form_Closing);
         }
 
         /// <summary>
-        /// Closing is always cancelled and the form is only hidden, so the form is never disposed
-        /// this way.
+        /// A close by the user is cancelled and the form is only hidden, so the form is never
+        /// disposed this way; an application exit, shutdown or owner close goes through.
         /// </summary>
-        private void _form_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void _form_Closing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             this._form.Visible = false;
             e.Cancel = true;
-            if (_form.Parent != null)
+            if (_form.Owner != null)
             {
-                _form.Parent.Focus();
+                _form.Owner.Focus();
             }
         }
 

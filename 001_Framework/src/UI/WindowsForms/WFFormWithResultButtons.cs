@@ -86,13 +86,14 @@ namespace Framework.UI.WindowsForms
 		public object ShowDialog()
 		{
 			// Buttons and field layout happen at show time, so everything added before this call
-			// is included; calling ShowDialog twice adds the buttons again.
+			// is included. The form is disposed once it closes, so it is shown only once.
 			AddButtonsToForm();			
 			_area.Apply();
 
             Debug.WriteTimeLine("Start Show dialog of form with result button");
 
 			_form.ShowDialog();
+			_form.Dispose();
 			// The result is whichever button the strip recorded, not the form's DialogResult.
 			return _buttons.GetResult();
 		}
