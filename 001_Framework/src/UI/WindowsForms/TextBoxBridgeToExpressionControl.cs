@@ -252,9 +252,10 @@ namespace Framework.UI.WindowsForms
             /// </summary>
             public object GetDragData(Point startDragLocation, Point currentLocation)
             {
-                if (_parent._listbox.IndexFromPoint(startDragLocation) == -1)
+                int index = _parent._listbox.IndexFromPoint(startDragLocation);
+                if (index == -1)
                     return null;
-                _parent._listbox.SetSelected(_parent._listbox.IndexFromPoint(startDragLocation), true);
+                _parent._listbox.SetSelected(index, true);
                 return _parent._listbox.SelectedItem;
             }
 
