@@ -26,23 +26,27 @@ namespace Framework.FormEditor
 
 			public void Drag(float x, float y, float toX, float toY)
 			{
-				_position = new PointF(x, y);
-				_listener.MouseMoved(this);
-				_listener.MouseDown(this);
-				_position = new PointF(toX, toY);
-				_listener.MouseMoved(this);
-				_listener.MouseUp(this);
+				DragThrough(new PointF(x, y), new PointF(toX, toY));
 			}
 
 			public void DragAndBack(float x, float y, float viaX, float viaY)
 			{
-				_position = new PointF(x, y);
+				DragThrough(new PointF(x, y), new PointF(viaX, viaY), new PointF(x, y));
+			}
+
+			/// <summary>
+			/// Presses at the first point, moves through the others and releases at the last.
+			/// </summary>
+			private void DragThrough(params PointF[] points)
+			{
+				_position = points[0];
 				_listener.MouseMoved(this);
 				_listener.MouseDown(this);
-				_position = new PointF(viaX, viaY);
-				_listener.MouseMoved(this);
-				_position = new PointF(x, y);
-				_listener.MouseMoved(this);
+				for (int i = 1; i < points.Length; i++)
+				{
+					_position = points[i];
+					_listener.MouseMoved(this);
+				}
 				_listener.MouseUp(this);
 			}
 
