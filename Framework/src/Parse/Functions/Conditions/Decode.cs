@@ -43,8 +43,7 @@ namespace Framework.Parse.Functions.Conditions
 				return ifVal;
 			else
 			{
-				object defVal = val.Pop();
-				return defVal;
+				return val.Pop();
 			}
 		}
 

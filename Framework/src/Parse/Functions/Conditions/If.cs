@@ -38,8 +38,7 @@ namespace Framework.Parse.Functions.Conditions
 
 			if(val.Count == 0)
 				return null;
-			object defVal = val.Pop();
-			return defVal;
+			return val.Pop();
 		}
 
 		#region iParseOperator Members

@@ -33,8 +33,7 @@ namespace Framework.Parse.Functions.Conditions
 			if(ifVal==null)
 				return true;
 
-			string ss = ifVal.ToString();
-			return ss.Trim().Length == 0;
+			return ifVal.ToString().Trim().Length == 0;
 		}
 	}
 }

@@ -130,8 +130,7 @@ namespace Framework.Parse.Functions.Numeric
 
 		public object Calc(OperatorParams val)
 		{
-			object val1 = val.Pop();
-			return Convert.ToDecimal(val1);
+			return Convert.ToDecimal(val.Pop());
 		}
 
 		#endregion
