@@ -78,8 +78,7 @@ namespace Framework.Collections
 
 			public IEnumerator GetEnumerator()
 			{
-				object[] asd = new object[0];
-				return asd.GetEnumerator();
+				return new object[0].GetEnumerator();
 			}
 			#endregion
 
