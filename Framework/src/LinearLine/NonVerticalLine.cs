@@ -40,7 +40,7 @@ namespace LinearLine
 		bool isInHorizontalArea(ref PointF ChkPoint, float Surounding)
 		{
 			// Rounded up and cast to int, so the ends are extended by whole units only.
-			int YSurounding = (int)System.Math.Abs(System.Math.Ceiling((double)_tg * Surounding));
+			int YSurounding = (int)System.Math.Abs(System.Math.Ceiling(_tg * Surounding));
 			// Bounding lines perpendicular to the segment through each extended end; a point
 			// between them lies along its length.
 			BasicLinearLine HA = new BasicLinearLine(new PointF(_leftPoint.X - YSurounding, _leftPoint.Y), -1/_tg);
