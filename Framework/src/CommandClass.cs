@@ -21,9 +21,9 @@ namespace Framework
 			// The period of -1 makes the callback run once after time milliseconds, on a
 			// thread-pool thread rather than the UI thread; the timer is kept in _pending until it
 			// fires, so it cannot be collected before.
-			System.Threading.Timer tt = new System.Threading.Timer (timerDelegate, null, -1, -1);
-			_pending[dc] = tt;
-			tt.Change (time, -1);
+			System.Threading.Timer timer = new System.Threading.Timer (timerDelegate, null, -1, -1);
+			_pending[dc] = timer;
+			timer.Change (time, -1);
 		}
 		public static void ExcecuteDelayedCommand (CommandDelegate d, int time) {
 			ExcecuteDelayedCommand (BridgeForDelegate (d), time);
