@@ -90,11 +90,11 @@ namespace Framework.Variables {
 		/// </summary>
 		public System.Drawing.SizeF PrintableSizeInMilimeters {
 			get {
-				PageSettings g = GetPageSettings();
-				System.Drawing.Rectangle b = g.Bounds;
+				PageSettings pageSettings = GetPageSettings();
+				System.Drawing.Rectangle bounds = pageSettings.Bounds;
 				return new System.Drawing.SizeF(
-					(b.Width - g.Margins.Left - g.Margins.Right)*0.254f,
-					(g.Bounds.Height - g.Margins.Top - g.Margins.Bottom)*0.254f);
+					(bounds.Width - pageSettings.Margins.Left - pageSettings.Margins.Right)*0.254f,
+					(pageSettings.Bounds.Height - pageSettings.Margins.Top - pageSettings.Margins.Bottom)*0.254f);
 			}
 		}
 
