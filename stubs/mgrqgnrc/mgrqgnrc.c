@@ -1,4 +1,4 @@
-/* Stand-in for the native requester mgrqgnrc.dll (the dotNetExp_MGReq* calls of 002) and for the
+/* Stand-in for the native requester mgrqgnrc.dll (the dotNetExp_MGReq* calls of the requester library) and for the
    application server it reaches: the "Server Sample" programs run here, in-process, no network. */
 #include <ctype.h>
 #include <pthread.h>
@@ -15,7 +15,7 @@ enum { ERR_APP_NOT_FOUND = -103, ERR_APPNAME_REQUIRED = -113, ERR_PRGNAME_REQUIR
 #define MAX_ARGS 32
 #define SLOTS 4096
 
-typedef struct { /* 002's Argument */
+typedef struct { /* the library's Argument */
 	int nLength, valueType;
 	char *alphaValue;
 	uint16_t *unicodeValue;
