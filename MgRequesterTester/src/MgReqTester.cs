@@ -157,7 +157,6 @@ namespace MgRequesterTester
 				request.AddArgument(30, EArgType.tInt32);
 				request.Execute();
 				Console.WriteLine(string.Format("MessageId = {0}", request.MessageId));
-				string messageId = request.MessageId;
 				request.Dispose();
 			}
 			Console.WriteLine();
