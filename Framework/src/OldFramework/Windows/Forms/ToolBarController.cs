@@ -40,10 +40,7 @@ namespace Framework.OldFramework.Windows.Forms
 		}
 		static public ToolBarController CreateToolBarWithMenues(Control control , DockStyle dock)
 		{
-			ToolBarController tbCont = CreateToolBar(control, dock);
-			
-
-			return tbCont;
+			return CreateToolBar(control, dock);
 		}
 
 		/// <summary>

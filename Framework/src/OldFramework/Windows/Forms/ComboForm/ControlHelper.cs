@@ -112,9 +112,9 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 			if (visible) {
 				// Wheel deltas come in steps of 120 per notch. The sign is flipped so wheel-up
 				// scrolls the list up.
-				int num = e.Delta / 120;
-				int i = num * SystemInformation.MouseWheelScrollLines;
-				_comboForm.Scroll(-i);
+				int notches = e.Delta / 120;
+				int lines = notches * SystemInformation.MouseWheelScrollLines;
+				_comboForm.Scroll(-lines);
 			}
 		}
 		/// <summary>

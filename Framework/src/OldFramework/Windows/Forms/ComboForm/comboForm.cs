@@ -208,30 +208,30 @@ namespace  Framework.OldFramework.Windows.Forms.ComboForm
 		private void comboForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
 			Graphics g = e.Graphics;
 			Font f = _font; 
-			int k = _form.ClientRectangle.Width;			
+			int width = _form.ClientRectangle.Width;			
 			int y =0;
 		 	int j=0;
 			using (StringFormat fo = new StringFormat(  StringFormatFlags.NoWrap ))
-			using (Brush br = new SolidBrush(SystemColors.Highlight))
-			using (Brush bre = new SolidBrush(SystemColors.HighlightText))
+			using (Brush highlight = new SolidBrush(SystemColors.Highlight))
+			using (Brush highlightText = new SolidBrush(SystemColors.HighlightText))
 			foreach (object o in list) {
-				string s2;
+				string text;
 				if (o is IComboFormPresentableObject) {
-					s2 = ((IComboFormPresentableObject)o).stringToShow;
+					text = ((IComboFormPresentableObject)o).stringToShow;
 				} else {
-					s2= o.ToString() ;
+					text= o.ToString() ;
 				}
 				// j is the 1-based row number, so it can be compared with selectedItem. Rows
 				// before the offset are skipped.
 				j++;
 				if (j>_offSet) {
 					Rectangle r;
-					r =new Rectangle(0,y,k,_rowHeight);
+					r =new Rectangle(0,y,width,_rowHeight);
 					if (j != selectedItem) {
-						g.DrawString( s2.ToString() , f, Brushes.Black, r, fo); 
+						g.DrawString( text , f, Brushes.Black, r, fo); 
 					} else {
-						g.FillRectangle(br,(RectangleF)r);
-						g.DrawString( s2, f, bre, r, fo); 
+						g.FillRectangle(highlight,r);
+						g.DrawString( text, f, highlightText, r, fo); 
 					}
 					y += _rowHeight;
 				}
