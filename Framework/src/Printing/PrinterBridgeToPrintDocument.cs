@@ -22,7 +22,7 @@ namespace Framework.Printing
 		{
 			private PagePrinterClass _parent;
 			private IEnumerator _pages;
-			int i=0;
+			int _pageNumber=0;
 
 			public PrintDocumnetPrinter(PagePrinterClass parent)
 			{
@@ -31,14 +31,14 @@ namespace Framework.Printing
 			#region eventHandlers
 			public void _pdc_BeginPrint(object sender,PrintEventArgs e)
 			{
-				i=0;
+				_pageNumber=0;
 				_pages=_parent.GetPages();
 				e.Cancel = !(_pages.MoveNext());
 			}
 
 			public void p_PrintPage(object sender,PrintPageEventArgs e)
 			{
-				i++;
+				_pageNumber++;
 				float ofset;
 				System.Drawing.Rectangle cutter=e.MarginBounds;
 				ofset=(cutter.Top*0.254f);
@@ -46,7 +46,7 @@ namespace Framework.Printing
 
 				foreach (GraphicsPrintCommand a in _pages.Current as IEnumerable)
 				{
-					a.Print(e.Graphics,e.MarginBounds.X*0.254f,ofset,i,_parent.PageCount);
+					a.Print(e.Graphics,e.MarginBounds.X*0.254f,ofset,_pageNumber,_parent.PageCount);
 					
 					ofset+=a.Height;
 				}
