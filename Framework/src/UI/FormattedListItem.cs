@@ -12,14 +12,12 @@ namespace Framework.UI
 		/// </summary>
 		public static FormattedListItem Create(string format, params object[] itemsAndListItemsAndVariables)
 		{
-			FormattedListItem f = new FormattedListItem(format,true,itemsAndListItemsAndVariables);
-			return f;
+			return new FormattedListItem(format,true,itemsAndListItemsAndVariables);
 		}
 
 		public static FormattedListItem CreateNonTranslatable(string format, params object[] itemsAndListItemsAndVariables)
 		{
-			FormattedListItem f = new FormattedListItem(format,false,itemsAndListItemsAndVariables);
-			return f;
+			return new FormattedListItem(format,false,itemsAndListItemsAndVariables);
 		}
 
 				
@@ -69,10 +67,10 @@ namespace Framework.UI
 				}
 				else
 				{
-					DisplayableInList i2 = i as DisplayableInList;
-					if (i2 != null)
+					DisplayableInList displayable = i as DisplayableInList;
+					if (displayable != null)
 					{	
-						AddFormatItem(i2.GetListItem());
+						AddFormatItem(displayable.GetListItem());
 					}
 					else
 					{

@@ -56,10 +56,10 @@ namespace Framework.UI
 
 		public void ProvideImage(ImageableItem toItem)
 		{
-			ImageProvider _imageProvider = _item as ImageProvider;
-			if (_imageProvider != null)
+			ImageProvider imageProvider = _item as ImageProvider;
+			if (imageProvider != null)
 			{
-				_imageProvider.ProvideImage(toItem);
+				imageProvider.ProvideImage(toItem);
 			}
 		}
 

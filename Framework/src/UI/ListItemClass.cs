@@ -56,14 +56,12 @@ namespace Framework.UI
 
 		public static ListItemClass CreateNonTranslated(string name, params object[] formatParams)
 		{
-			ListItemClass l = new ListItemClass(name,false,formatParams);
-			return l;
+			return new ListItemClass(name,false,formatParams);
 		}
 
 		public static ListItemClass Create(string name, params object[] formatParams)
 		{
-			ListItemClass l = new ListItemClass(name,true,formatParams);
-			return l;
+			return new ListItemClass(name,true,formatParams);
 		}
 
 		bool _translate = true;
@@ -121,7 +119,7 @@ namespace Framework.UI
 						return false;
 				}
 
-				if (o.ToString().ToUpper() == label.ToString().ToUpper())
+				if (o.ToString().ToUpper() == label.ToUpper())
 					return false;
 			}
 			return true;

@@ -900,12 +900,12 @@ namespace Framework.UI
 
 			public void Run()
 			{
-				_parent.te1st7CMD();
+				_parent.SetATwice();
 			}
 
 			#endregion
 		}
-		void te1st7CMD()
+		void SetATwice()
 		{
 			_a.Val = "a2";
 			_a.Val = "a3";
