@@ -146,8 +146,8 @@ namespace Framework.UI.WindowsForms
 				_c = c;
 				
 				c.AllowDrop = true;
-				c.DragDrop += new DragEventHandler(myPanel_DragDrop);
-				c.DragOver += new DragEventHandler(myPanel_DragOver);
+				c.DragDrop += new DragEventHandler(c_DragDrop);
+				c.DragOver += new DragEventHandler(c_DragOver);
 				c.Disposed += new EventHandler(c_Disposed);
 			}
 
@@ -158,7 +158,7 @@ namespace Framework.UI.WindowsForms
 			}
 
 
-			private void myPanel_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
+			private void c_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
 			{
 				if (CheckIfValidObjectToDrop(e))
 					e.Effect = DragDropEffects.Move;
@@ -177,7 +177,7 @@ namespace Framework.UI.WindowsForms
 				return false;
 			}
 
-			private void myPanel_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
+			private void c_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 			{
 
 				DropDataObject data = new dataObjectBridgeToDropDataObject(e.Data);

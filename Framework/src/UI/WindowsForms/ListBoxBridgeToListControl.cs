@@ -23,8 +23,8 @@ namespace Framework.UI.WindowsForms{
             _listBox.Width *= 2;
             _listBox.Height *= 2;
             area.AddControl(_listBox);
-            _listBox.SelectedIndexChanged += new EventHandler(_listView_SelectedIndexChanged);
-            _listBox.DoubleClick += new EventHandler(_listView_DoubleClick);
+            _listBox.SelectedIndexChanged += new EventHandler(_listBox_SelectedIndexChanged);
+            _listBox.DoubleClick += new EventHandler(_listBox_DoubleClick);
             _listBox.SelectionMode = SelectionMode.One;
             // The options helper fills _listBox.Items through CreateOptionFor, so each entry is an
             // ItemInRefreshableList.
@@ -32,7 +32,7 @@ namespace Framework.UI.WindowsForms{
             _listener.AddControl(this);
         }
 
-        private void _listView_DoubleClick(object sender, EventArgs e){
+        private void _listBox_DoubleClick(object sender, EventArgs e){
             if (_listBox.SelectedItem == null){
                 return;
             }
@@ -40,7 +40,7 @@ namespace Framework.UI.WindowsForms{
             _listener.UserAskedToEdit();
         }
 
-        private void _listView_SelectedIndexChanged(object sender, EventArgs e){
+        private void _listBox_SelectedIndexChanged(object sender, EventArgs e){
             // A null selection is ignored, so clearing the selection never reports a null value to
             // the listener.
             if (_listBox.SelectedItem == null){

@@ -61,7 +61,7 @@ namespace Framework.UI.WindowsForms{
             moveUp.Click += new EventHandler(moveUp_Click);
             moveDown.Click += new EventHandler(moveDown_Click);
             edit.Click += new EventHandler(edit_Click);
-            _areaControl.SizeChanged += new EventHandler(_p_SizeChanged);
+            _areaControl.SizeChanged += new EventHandler(_areaControl_SizeChanged);
             PositionControls(_areaControl);
             area.AddControl(_areaControl);
         }
@@ -108,7 +108,7 @@ namespace Framework.UI.WindowsForms{
             UserAskedToEdit();
         }
 
-        private void _p_SizeChanged(object sender, EventArgs e){
+        private void _areaControl_SizeChanged(object sender, EventArgs e){
             _parent.RefreshLayout();
         }
 
@@ -186,7 +186,7 @@ namespace Framework.UI.WindowsForms{
             _inProcessOfRefreshingList = false;
         }
 
-        protected abstract void PositionControls(System.Windows.Forms.Control _p);
+        protected abstract void PositionControls(System.Windows.Forms.Control area);
         protected abstract void RecalculateEnabledDisabled();
 
         protected virtual void SelectedIndexChanged(){

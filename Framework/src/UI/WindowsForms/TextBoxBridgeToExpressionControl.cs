@@ -67,15 +67,15 @@ namespace Framework.UI.WindowsForms
 
             // The controls must be on the panel before Apply positions them, and the panel is then
             // grown to fit them.
-            _p.Controls.AddRange(new System.Windows.Forms.Control[3] { _textBox, _listbox, _testExpression });
+            _panel.Controls.AddRange(new System.Windows.Forms.Control[3] { _textBox, _listbox, _testExpression });
             p.Apply();
-            ControlHelper.EnlargeToIncludeInnerControls(_p);
+            ControlHelper.EnlargeToIncludeInnerControls(_panel);
 
-            area.AddActionControl(_p);
+            area.AddActionControl(_panel);
 
             // Validating is cancelled on a parse error, which keeps focus in the editor until the
             // text parses.
-            _p.Validating += new CancelEventHandler(_p_Validating);
+            _panel.Validating += new CancelEventHandler(_panel_Validating);
 
 
             // Shows matching operators as the user types, filtered through filterList.
@@ -84,7 +84,7 @@ namespace Framework.UI.WindowsForms
             _listener.AddControl(this);
         }
 
-        void _p_Validating(object sender, CancelEventArgs e)
+        void _panel_Validating(object sender, CancelEventArgs e)
         {
             e.Cancel = !ValidateInput();
         }
@@ -300,7 +300,7 @@ namespace Framework.UI.WindowsForms
         private void RefreshAvailbleOperators()
         {
             _myList.Clear();
-            _exporessionCalculation.AddYourOperatorsTo((OperatorsCollector)this);
+            _exporessionCalculation.AddYourOperatorsTo(this);
             _myList.Sort();
             _listbox.Items.Clear();
             _listbox.Items.AddRange(_myList.ToArray());
@@ -329,6 +329,6 @@ namespace Framework.UI.WindowsForms
         }
 
 
-        Panel _p = new Panel();
+        Panel _panel = new Panel();
     }
 }

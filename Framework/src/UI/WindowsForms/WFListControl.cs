@@ -113,7 +113,7 @@ namespace Framework.UI.WindowsForms
 		}
 
 
-        protected override void PositionControls(Control _p)
+        protected override void PositionControls(Control area)
         {
 			GridPositioning rightButtons = new GridPositioning();
 
@@ -138,14 +138,14 @@ namespace Framework.UI.WindowsForms
 
 			// Adds 7 pixels each side and room for the group border and caption, matching the
 			// offsets 7 and 15 below.
-			_p.Width = (int)all.Width + 14;
-			_p.Height = (int)all.Height + 20;
+			area.Width = (int)all.Width + 14;
+			area.Height = (int)all.Height + 20;
 
 			
 			all.Left = 7;
 			all.Top = 15;
 			
-			_p.Controls.AddRange(new Control[]
+			area.Controls.AddRange(new Control[]
 				{
 					add,
 					remove,
