@@ -59,11 +59,11 @@ namespace Framework.UI.WindowsForms
 
 		public static void AlignToRight(Control source, Control target)
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( source , new AlignToRightStrategy( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
+			new ControlToControlBinding( source , new AlignToRightStrategy( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
 		}
 		public static void AlignToButtom(Control source, Control target)
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( source , new AlignToButtomStrategy( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
+			new ControlToControlBinding( source , new AlignToButtomStrategy( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
 		}
 		/// <summary>
 		/// Match source and target widths
@@ -72,50 +72,50 @@ namespace Framework.UI.WindowsForms
 		/// <param name="b"></param>
 		public static void MatchWidth(Control a, Control b)
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( a , new MatchWidthStrategy( ConvertControlToPositionalElement(a) , ConvertControlToPositionalElement(b) ) );
+			new ControlToControlBinding( a , new MatchWidthStrategy( ConvertControlToPositionalElement(a) , ConvertControlToPositionalElement(b) ) );
 			// Bound both ways so resizing either control resizes the other; the equality check in
 			// the Width setter stops the loop once the widths agree.
-			ControlToControlBinding temp2 = new ControlToControlBinding( b , new MatchWidthStrategy( ConvertControlToPositionalElement(b) , ConvertControlToPositionalElement(a) ) );
+			new ControlToControlBinding( b , new MatchWidthStrategy( ConvertControlToPositionalElement(b) , ConvertControlToPositionalElement(a) ) );
 		}
 
 		public static void BindHeightToBottom( Control source, Control target )
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( source , new BindHeightToBottomClass( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
+			new ControlToControlBinding( source , new BindHeightToBottomClass( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
 		}
 		public static void BindWidthToRight( Control source, Control target )
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( source , new BindWidthToRightClass( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
+			new ControlToControlBinding( source , new BindWidthToRightClass( ConvertControlToPositionalElement(source) , ConvertControlToPositionalElement(target) ) );
 		}
 		public static void BindLeftToRight( Control source, PositionalElement target){
-			ControlToControlBinding temp = new ControlToControlBinding( source , new BindLeftToRightClass( ConvertControlToPositionalElement(source) , target ));
+			new ControlToControlBinding( source , new BindLeftToRightClass( ConvertControlToPositionalElement(source) , target ));
 		}
 		public static void BindLeftToRight( Control source, Control target )
 		{
-			BindLeftToRight( source , (PositionalElement) ConvertControlToPositionalElement(target));
+			BindLeftToRight( source , ConvertControlToPositionalElement(target));
 		}
 
 		public static void BindLeftToWidth( Control source, PositionalElement target){
-			ControlToControlBinding temp = new ControlToControlBinding( source , new BindLeftToWidthClass( ConvertControlToPositionalElement(source) , target ));
+			new ControlToControlBinding( source , new BindLeftToWidthClass( ConvertControlToPositionalElement(source) , target ));
 		}
 		public static void BindLeftToWidth( Control source, Control target )
 		{
-			BindLeftToWidth( source , (PositionalElement) ConvertControlToPositionalElement(target));
+			BindLeftToWidth( source , ConvertControlToPositionalElement(target));
 		}
 
 		public static void BindTopToBottom( Control source, Control target){
-			BindTopToBottom( source , (PositionalElement) ConvertControlToPositionalElement(target));
+			BindTopToBottom( source , ConvertControlToPositionalElement(target));
 		}
 		public static void BindTopToBottom( Control source, PositionalElement target)
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( source , new BindTopToBottomClass( ConvertControlToPositionalElement(source) , target ));
+			new ControlToControlBinding( source , new BindTopToBottomClass( ConvertControlToPositionalElement(source) , target ));
 		}
 
 		public static void BindTopToHeight( Control source, Control target){
-			BindTopToHeight( source , (PositionalElement) ConvertControlToPositionalElement(target));
+			BindTopToHeight( source , ConvertControlToPositionalElement(target));
 		}
 		public static void BindTopToHeight( Control source, PositionalElement target)
 		{
-			ControlToControlBinding temp = new ControlToControlBinding( source , new BindTopToHeightClass( ConvertControlToPositionalElement(source) , target ));
+			new ControlToControlBinding( source , new BindTopToHeightClass( ConvertControlToPositionalElement(source) , target ));
 		}
 
 		public static void BindLocationToBottomRight(Control source, PositionalElement target)
