@@ -187,7 +187,7 @@ namespace Framework.UI.WindowsForms
 			DialogOkForm retVal = new OkFormClass( formName , formatParams);
 			// An OK form without items stays empty and will not show until items are added.
 			if (items.Length > 0)
-				((Area) retVal).Add(items);
+				retVal.Add(items);
 
 			return retVal ;
 		}
@@ -275,8 +275,7 @@ namespace Framework.UI.WindowsForms
 		{
 			// One file per form name in the per-user application data folder; the name is passed
 			// through FixFileName first.
-			string s = System.Windows.Forms.Application.UserAppDataPath + "\\" + Framework.IO.Path.FixFileName( name );
-			return s;
+			return System.Windows.Forms.Application.UserAppDataPath + "\\" + Framework.IO.Path.FixFileName( name );
 		}
 
 		public static void LoadFormLocation(Form form , string name )

@@ -362,8 +362,6 @@ namespace Framework.UI.WindowsForms{
             }
 
             public void Drop(DragNDrop.DropDataObject dropData, System.Drawing.Point location){
-                int indexOfItem = _parent._selectedValues.IndexFromPoint(location);
-
                 if (dropData.GetData() == _parent._selectedValues.SelectedItems){
                     int newIndexOfItem = _parent._selectedValues.IndexFromPoint(location);
                     if (newIndexOfItem != -1){

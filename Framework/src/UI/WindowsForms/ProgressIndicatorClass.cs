@@ -35,9 +35,9 @@ namespace Framework.UI.WindowsForms
         /// </summary>
         void _form_Load(object sender, EventArgs e)
         {
-            ThreadStart t = new ThreadStart(new MyRunner(this,_command).Run);
-            Thread T = new Thread(t);
-            T.Start();
+            ThreadStart start = new ThreadStart(new MyRunner(this,_command).Run);
+            Thread thread = new Thread(start);
+            thread.Start();
         }
 
         private class MyRunner
