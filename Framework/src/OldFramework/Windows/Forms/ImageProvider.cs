@@ -20,7 +20,6 @@ namespace Framework.OldFramework.Windows.Forms {
 		static ImageProvider() {
 			_il = new System.Windows.Forms.ImageList();
 			_il.ImageSize = new System.Drawing.Size(24, 24);
-			ResourceManager rm = new ResourceManager(typeof(ImageProvider));
 			_il.TransparentColor = System.Drawing.Color.Transparent;
 		}
 

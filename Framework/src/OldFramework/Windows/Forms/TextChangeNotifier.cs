@@ -10,8 +10,8 @@ namespace Framework.OldFramework.Windows.Forms
 		private TextBoxBase rtb;
 		private bool suspend;
 		private ArrayList changeListenerList = new ArrayList();
-		public TextChangeNotifier(TextBoxBase _rtb) {
-			rtb = _rtb;
+		public TextChangeNotifier(TextBoxBase textBox) {
+			rtb = textBox;
 			rtb.TextChanged +=new EventHandler(this.rtb_TextChanged);
 		}
 		public string Text{

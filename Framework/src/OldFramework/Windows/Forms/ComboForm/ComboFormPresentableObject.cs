@@ -6,12 +6,12 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 	/// </summary>
 	public class ComboFormPresentableObject : IComboFormPresentableObject,IComparable 
 	{
-		private string _s;
-		private string _r;
+		private string _stringToShow;
+		private string _resultString;
 		public ComboFormPresentableObject( string stringToShow, string resultString) 
 		{
-			_s = stringToShow;
-			_r = resultString;
+			_stringToShow = stringToShow;
+			_resultString = resultString;
 
 		}
 		#region IcomboFormPresentableObject Members
@@ -19,14 +19,14 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 		{
 			get 
 			{
-				return _s;
+				return _stringToShow;
 			}
 		}
 		public string resultString 
 		{
 			get 
 			{
-				return _r;
+				return _resultString;
 			}
 		}
 		#endregion
@@ -37,19 +37,19 @@ namespace Framework.OldFramework.Windows.Forms.ComboForm
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return ((ComboFormPresentableObject)obj)._s == _s;
+			return ((ComboFormPresentableObject)obj)._stringToShow == _stringToShow;
 		}
 
 		public override int GetHashCode()
 		{
-			return _s == null ? 0 : _s.GetHashCode ();
+			return _stringToShow == null ? 0 : _stringToShow.GetHashCode ();
 		}
 		#endregion
 		#region IComparable Members
 
 		public int CompareTo(object obj)
 		{
-			return _s.CompareTo(((ComboFormPresentableObject)obj)._s);
+			return _stringToShow.CompareTo(((ComboFormPresentableObject)obj)._stringToShow);
 		}
 
 		#endregion
