@@ -44,11 +44,11 @@ namespace Framework.Printing
 				ofset=(cutter.Top*0.254f);
 				
 
-				foreach (GraphicsPrintCommand a in _pages.Current as IEnumerable)
+				foreach (GraphicsPrintCommand command in _pages.Current as IEnumerable)
 				{
-					a.Print(e.Graphics,e.MarginBounds.X*0.254f,ofset,_pageNumber,_parent.PageCount);
+					command.Print(e.Graphics,e.MarginBounds.X*0.254f,ofset,_pageNumber,_parent.PageCount);
 					
-					ofset+=a.Height;
+					ofset+=command.Height;
 				}
 				e.HasMorePages = _pages.MoveNext();
 			}
