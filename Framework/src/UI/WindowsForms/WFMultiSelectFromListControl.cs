@@ -90,8 +90,8 @@ namespace Framework.UI.WindowsForms
         {
             // Copied first because each add refreshes the option list and changes SelectedItems
             // while iterating.
-            ArrayList cl = new ArrayList(optionsList.SelectedItems);
-            foreach (object o in cl)
+            ArrayList selected = new ArrayList(optionsList.SelectedItems);
+            foreach (object o in selected)
             {
                 _listener.UserAskedToAdd(o, atPosition);
             }
