@@ -114,12 +114,11 @@ namespace Framework.FormEditor
 
 		private Pen GetSelectedPen()
 		{
-			Pen p = new Pen(Color.Blue,0.5f);
-			return p;
+			return new Pen(Color.Blue,0.5f);
 		}
 		public void DrawRectangle(Color color, RectangleF rect, float lineWidth) 
 		{
-			Pen p = new Pen(color, (float) lineWidth); 
+			Pen p = new Pen(color, lineWidth); 
 			DrawRectangle(p,OffSet(rect));
 			p.Dispose();
 		}
@@ -149,8 +148,7 @@ namespace Framework.FormEditor
 				r.X = _width-r.X;
 			}
 
-			r = Framework.FrameWorkTypes.PointF.OffSet(r,_offset.X,_offset.Y);
-			return r;
+			return Framework.FrameWorkTypes.PointF.OffSet(r,_offset.X,_offset.Y);
 		}
 
 		public void DrawString(String text,RectangleF rect)
@@ -183,25 +181,22 @@ namespace Framework.FormEditor
 
 		public void DrawLine(PointF a, PointF b, Color c, float width)
 		{
-			Pen p = new Pen(c, (float)width);
+			Pen p = new Pen(c, width);
 			_g.DrawLine(p, OffSet(a), OffSet(b));
 			p.Dispose();
 		}
 
 		public PointF ConvertPointToCanvasSizes(float x, float y)
 		{
-			PointF v = ConvertPointToCanvasSizesWithOutOffSet(x,y);
-			return OffSet(v);
+			return OffSet(ConvertPointToCanvasSizesWithOutOffSet(x,y));
 		}
 
 		private PointF ConvertPointToCanvasSizesWithOutOffSet(float x, float y)
 		{
-			Graphics g = _g;
 			// Millimetres per pixel: at 96 DPI that is 25.4/96, about 0.2646, so 96 pixels give
 			// 25.4 mm.
-			PointF mouseScale = new PointF(1/(g.DpiX/25.4F),1/(g.DpiY/25.4F));
-			PointF result = new PointF((float)(x*(mouseScale.X)),(float)(y*(mouseScale.Y)));
-			return result;
+			PointF mouseScale = new PointF(1/(_g.DpiX/25.4F),1/(_g.DpiY/25.4F));
+			return new PointF(x*mouseScale.X,y*mouseScale.Y);
 		}
 		public PointF ConvertPointToCanvasSizes(PointF p)
 		{
@@ -215,12 +210,10 @@ namespace Framework.FormEditor
 
 		public Size ConvertSizeFToWorldSize(SizeF size) 
 		{
-			Graphics g = _g;
-			PointF mouseScale = new PointF(1/(g.DpiX/25.4F),1/(g.DpiY/25.4F));
+			PointF mouseScale = new PointF(1/(_g.DpiX/25.4F),1/(_g.DpiY/25.4F));
 			// Inverse of the scale above; fractional pixels are truncated, so 25.4 mm at 96 DPI
 			// gives 96.
-			Size result = new Size((int)(size.Width/mouseScale.X),(int)( size.Height/mouseScale.Y));
-			return result;
+			return new Size((int)(size.Width/mouseScale.X),(int)( size.Height/mouseScale.Y));
 
 		}
 		public SizeF CalcStringSize(String s, Font font) 
