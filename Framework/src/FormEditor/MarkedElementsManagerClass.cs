@@ -398,7 +398,7 @@ namespace Framework.FormEditor {
                 group.Top = (_canvas.SizeF.Height - group.Height)/2;
             }
 
-            internal void HorizontalSpacing(float spacing) {
+            internal void VerticalSpacing(float spacing) {
                 GetElementsGroup().VerticalSpacing(spacing);
             }
 
@@ -479,10 +479,10 @@ namespace Framework.FormEditor {
                 public override void MouseMoved(User user) {
                     _moved = true;
                     _rect =
-                        new RectangleF((float) System.Math.Min(_startPosition.X, user.Position.X),
+                        new RectangleF(System.Math.Min(_startPosition.X, user.Position.X),
                                        System.Math.Min(_startPosition.Y, user.Position.Y),
-                                       (float) System.Math.Abs(_startPosition.X - user.Position.X),
-                                       (float) System.Math.Abs(_startPosition.Y - user.Position.Y));
+                                       System.Math.Abs(_startPosition.X - user.Position.X),
+                                       System.Math.Abs(_startPosition.Y - user.Position.Y));
                     _parent._canvas.Refresh();
                 }
 
@@ -690,7 +690,7 @@ namespace Framework.FormEditor {
             // Runs per canvas, so only elements on the same canvas are spaced against each other.
             if (Forms.GetOkCancelForm("Vertical Spacing", _verticalSpacing).ShowDialog()) {
                 foreach (CanvasMarkings cm in _canvasesMarkings.Values) {
-                    cm.HorizontalSpacing(_verticalSpacing.Val);
+                    cm.VerticalSpacing(_verticalSpacing.Val);
                 }
             }
         }
@@ -705,7 +705,7 @@ namespace Framework.FormEditor {
 
         #endregion
 
-        #region number classes
+        #region command classes
 
         private class RightAlignCommand : Command {
             private readonly MarkedElementsManagerClass _parent;
@@ -914,9 +914,9 @@ namespace Framework.FormEditor {
 
         #endregion
 
-        public void AddToToolBar(string p, MenuAndToolbar tb) {
-            tb.AddMenuSeperator(p);
-            tb.AddItem(p, _propertiesButton);
+        public void AddToToolBar(string location, MenuAndToolbar tb) {
+            tb.AddMenuSeperator(location);
+            tb.AddItem(location, _propertiesButton);
         }
     }
 }
