@@ -12,8 +12,8 @@ namespace Framework.FormEditor {
     /// shows and how mouse travel maps to move/resize deltas.
     /// </summary>
     public abstract class AResizePoint : AUserListener, ResizePoint {
-        const float h = 2.0f;
-        const float w = 2.0f;
+        const float _pointHeight = 2.0f;
+        const float _pointWidth = 2.0f;
         float _mouseOriginalX;
         float _mouseOriginalY;
         ResizePointParent _parent;
@@ -33,7 +33,7 @@ namespace Framework.FormEditor {
             _location = new PointF(x, y);
             // The handle is a 2x2 square centred on the anchor, nudged by a tenth of the offset;
             // e.g. anchor (10,20) with offsets (-2,-2) gives a rect at (8.8,18.8).
-            _rect = new RectangleF(x + xOffSet / 10.0f - 1f, y + yOffSet / 10.0f - 1.0f, 2.0f, 2.0f);
+            _rect = new RectangleF(x + xOffSet / 10.0f - 1f, y + yOffSet / 10.0f - 1.0f, _pointWidth, _pointHeight);
             g.DrawResizePoint(_rect);
         }
 

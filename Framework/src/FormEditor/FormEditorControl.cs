@@ -132,14 +132,14 @@ namespace Framework.FormEditor
 				DragNDrop.AddDropSupport(this,new dropSupport(this));
 				SetStyle(ControlStyles.UserPaint, true);
 				BackColor = Color.White;
-				Paint +=new PaintEventHandler(p_Paint);
+				Paint +=new PaintEventHandler(CanvasControl_Paint);
 
-				MouseDown += new MouseEventHandler(_user.Form1_MouseDown);
-				MouseMove += new MouseEventHandler(_user.myPanel_MouseMove);
-				MouseUp += new MouseEventHandler(_user.myPanel_MouseUp);
+				MouseDown += new MouseEventHandler(_user.MouseDown);
+				MouseMove += new MouseEventHandler(_user.MouseMove);
+				MouseUp += new MouseEventHandler(_user.MouseUp);
 				KeyDown +=new KeyEventHandler(_user.KeyDown);
 				KeyUp +=new KeyEventHandler(_user.KeyUp);
-				DoubleClick +=new EventHandler(_user.FormEditorControl_DoubleClick);
+				DoubleClick +=new EventHandler(_user.DoubleClick);
 				TabStop = false;
 			}
 			public void SetMarkManager(MarkedElementsManagerClass markedManager)
@@ -149,7 +149,7 @@ namespace Framework.FormEditor
 				_markedManager.AddCanvas(_canvas);
 			}
 
-			public void RemoveMarkManager(MarkedElementsManagerClass markManageR)
+			public void RemoveMarkManager(MarkedElementsManagerClass markedManager)
 			{
 				// Removing without a manager is a no-op, so repeat calls do nothing.
 				if(_markedManager == null){return;}
@@ -228,7 +228,7 @@ namespace Framework.FormEditor
 				}
 				return base.ProcessDialogKey(keyData);
 			}
-			private void p_Paint(object sender, PaintEventArgs e)
+			private void CanvasControl_Paint(object sender, PaintEventArgs e)
 			{
 				BufferedGraphicsContext currentContext;
 				BufferedGraphics myBuffer;
@@ -321,20 +321,20 @@ namespace Framework.FormEditor
 
 				public void Drop(DragNDrop.DropDataObject dropData, Point location)
 				{
-					SimpleDrawableElementFactory t = (SimpleDrawableElementFactory)dropData.GetData(typeof(SimpleDrawableElementFactory));
+					SimpleDrawableElementFactory factory = (SimpleDrawableElementFactory)dropData.GetData(typeof(SimpleDrawableElementFactory));
 					PointF p = _parent.ConvertPointToCanvasSizes(location);
 					
 					// Lines are added by position alone; other factories build an element, and a
 					// null element cancels the drop.
-					if( t is ALine.lineAsSimpleDrawableElement)
+					if( factory is ALine.lineAsSimpleDrawableElement)
 					{
 						_parent._canvas.AddLine(p);
 					}
 					else
 					{
-						SimpleDrawableElement sde = t.CreateDrawableElement();
-						if(sde== null) return;
-						_parent._canvas.Add(sde,p);
+						SimpleDrawableElement element = factory.CreateDrawableElement();
+						if(element== null) return;
+						_parent._canvas.Add(element,p);
 					}
 				}
 			}
@@ -422,20 +422,20 @@ namespace Framework.FormEditor
 					// Exact match, so Shift with Ctrl does not snap.
 					get{return (ModifierKeys == Keys.Shift);}
 				}
-				public void myPanel_MouseMove(object sender, MouseEventArgs e)
+				public void MouseMove(object sender, MouseEventArgs e)
 				{
 					_position = _parent.ConvertPointToCanvasSizes(e.X,e.Y);
 					_listener.MouseMoved(this);
 				}
 
-				public void Form1_MouseDown(object sender, MouseEventArgs e)
+				public void MouseDown(object sender, MouseEventArgs e)
 				{
 					// Focus is taken so the key handlers below receive keys after a click.
 					_parent.Focus();
 					_listener.MouseDown(this);
 				}
 
-				public void myPanel_MouseUp(object sender, MouseEventArgs e)
+				public void MouseUp(object sender, MouseEventArgs e)
 				{
 					_listener.MouseUp(this);
 				}
@@ -476,7 +476,7 @@ namespace Framework.FormEditor
 				{
 					SetKeyboardObservers(e);
 				}
-				public void FormEditorControl_DoubleClick(object sender, EventArgs e)
+				public void DoubleClick(object sender, EventArgs e)
 				{
 					_parent.ShowProperties();
 				}
