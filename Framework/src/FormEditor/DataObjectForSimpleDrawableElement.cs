@@ -17,29 +17,29 @@ namespace Framework.FormEditor {
     /// factory type's full name, and every SetData overload throws.
     /// </summary>
     class DataObjectForSimpleDrawableElement : IDataObject {
-        SimpleDrawableElementFactory _ob;
-        public DataObjectForSimpleDrawableElement(SimpleDrawableElementFactory ob) {
-            _ob = ob;
+        SimpleDrawableElementFactory _factory;
+        public DataObjectForSimpleDrawableElement(SimpleDrawableElementFactory factory) {
+            _factory = factory;
         }
 
         #region IDataObject Members
 
-        public DataObjectForSimpleDrawableElement(object ob) {
-            _ob = (SimpleDrawableElementFactory)ob;
+        public DataObjectForSimpleDrawableElement(object factory) {
+            _factory = (SimpleDrawableElementFactory)factory;
         }
         /// <summary>
         /// Returns the factory only when asked for its exact type; anything else yields null.
         /// </summary>
         public object GetData(Type format) {
             if (GetDataPresent(format))
-                return _ob;
+                return _factory;
             else
                 return null;
         }
 
         public object GetData(string format) {
            if (GetDataPresent(format))
-                return _ob;
+                return _factory;
             else
                 return null;
         }

@@ -10,13 +10,13 @@ namespace Framework.FormEditor {
         private readonly MarkedElement _element;
         private bool _moved;
         private readonly PointF _startLocation;
-        public MovementUserListener(MarkedParent parent, MarkedElement elememt, User user, bool MarkedAcordingToClickWhenUnMarked) {
-            _element = elememt;
+        public MovementUserListener(MarkedParent parent, MarkedElement element, User user, bool justMarked) {
+            _element = element;
             _startLocation = user.Position;
             _parent = parent;
             // When the press has just marked the element, starting as moved means the release will
             // not unmark it again.
-            _moved = MarkedAcordingToClickWhenUnMarked;
+            _moved = justMarked;
             user.CursorMove();
         }
 
