@@ -59,8 +59,8 @@ namespace Framework.FormEditor
 			_element = element;
 			_sizeCalculatorProvider = provider;
 			init();
-			init2();
-			// Runs after init2 so a new element starts at the content's preferred size.
+			ListenToElement();
+			// Runs after ListenToElement so a new element starts at the content's preferred size.
 			_size.Val = PreferedSize;
 		}
 
@@ -75,7 +75,7 @@ namespace Framework.FormEditor
 			_size.AddChangeListener(changer);
 		}
 
-		private void init2()
+		private void ListenToElement()
 		{
 			_element.AddChangeListener(this);
 		}
@@ -134,7 +134,7 @@ namespace Framework.FormEditor
 		{
 			// Subscribing to the element waits until deserialization has finished, when the
 			// element is fully built.
-			init2();
+			ListenToElement();
 		} 
 
 		#endregion

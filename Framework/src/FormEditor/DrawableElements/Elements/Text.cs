@@ -38,16 +38,16 @@ namespace Framework.FormEditor.DrawableElements.Elements
 
 		public Text(TextDrawableElement textSource)
 		{
-			// init must run before init2, because init2 subscribes to the text source that init
+			// init must run first, because ListenToTextSource subscribes to the text source that init
 			// stores.
 			init(textSource);
-			init2();
+			ListenToTextSource();
 		}
 
 		public Text(string text)
 		{
 			init(new SimpleText(text));
-			init2();
+			ListenToTextSource();
 		}
 
 		private void init(TextDrawableElement textSource)
@@ -66,7 +66,7 @@ namespace Framework.FormEditor.DrawableElements.Elements
 		/// Kept separate from init because the serialization constructor must not subscribe yet;
 		/// OnDeserialization calls it once the graph is complete.
 		/// </summary>
-		public void init2()
+		public void ListenToTextSource()
 		{
 			_textSource.AddChangeListener(_varChange);
 		}
@@ -161,7 +161,7 @@ namespace Framework.FormEditor.DrawableElements.Elements
 		// This is called after the serialization constructore all others the object has been builed
 		public void OnDeserialization(Object sender)
 		{
-			init2();
+			ListenToTextSource();
 		}
 
 
