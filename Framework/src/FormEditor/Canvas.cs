@@ -18,14 +18,14 @@ namespace Framework.FormEditor {
 		RectangularShape Add(SimpleDrawableElement element);
 		Line AddLine(PointF location);
 		
-		void Remove(DrawableElement remove);
+		void Remove(DrawableElement element);
 		SizeF SizeF {get;set;}
 		float Width{get;set;}
 		void ShowProperties(Area area);
 		void SetSizeCalcualtorProvider(SizeCalculatorProvider parent);
 		void ClearAllElements();
 		bool RightToLeft { get;set;}
-		RectangularShape Find(SimpleDrawableElement table);
+		RectangularShape Find(SimpleDrawableElement element);
 
 		/// <summary>
 		/// Offsets are vertical positions on this canvas and mark the band the new canvas covers.

@@ -50,7 +50,7 @@ namespace Framework.FormEditor {
         /// </summary>
         void init() {
             // Default provider until a real one is set through SetSizeCalcualtorProvider.
-            _sizeCalculatorProvider = new stamParent();
+            _sizeCalculatorProvider = new FallbackSizeCalculatorProvider();
             _size = new SizeFVar("Size", new SizeF(0,0),2);
             _size.AddChangeListener(new mySizeChangeListener(this));
             _elements = ArrayVar.Create("Elements in drawing");
@@ -179,9 +179,9 @@ namespace Framework.FormEditor {
             }
         }
 
-        public RectangularShape Find(SimpleDrawableElement table) {
+        public RectangularShape Find(SimpleDrawableElement element) {
             foreach (DrawableElement e in _elements) {
-                if (e is RectangularShape && e.Contains(table))
+                if (e is RectangularShape && e.Contains(element))
                     return e as RectangularShape;
             }
             return null;
@@ -197,8 +197,7 @@ namespace Framework.FormEditor {
             CanvasClass newCanvas = new CanvasClass();
             newCanvas.SizeF = SizeF;
             foreach (DrawableElement element in _elements) {
-                PointF location = element.Location;
-                if (location.Y <= toYOffset)
+                if (element.Location.Y <= toYOffset)
                     if (element.Location.Y >= fromYOffset)
                         newCanvas._elements.Add(element.Duplicate());
             }
@@ -290,10 +289,10 @@ namespace Framework.FormEditor {
         /// Fallback size helper built on a throwaway Control's Graphics so sizes can be measured
         /// before the canvas is hosted.
         /// </summary>
-        class stamParent : SizeCalculatorProvider {
+        class FallbackSizeCalculatorProvider : SizeCalculatorProvider {
             GraphicsBridgeToDrawingBoard _g;
 
-            public stamParent() {
+            public FallbackSizeCalculatorProvider() {
                 System.Windows.Forms.Control c = new System.Windows.Forms.Control();
                 _g = new GraphicsBridgeToDrawingBoard(c.CreateGraphics(), 0.0f, false);
                 c.Dispose();

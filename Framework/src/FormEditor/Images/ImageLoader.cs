@@ -12,7 +12,7 @@ namespace Framework.Images
 		/// to load.
 		/// </summary>
 		static ResourceManager _resources = new ResourceManager(typeof(ImageLoader));
-		static object aClass = new ImageLoader();
+		static object _instance = new ImageLoader();
 
 		private ImageLoader()
 		{
@@ -22,7 +22,7 @@ namespace Framework.Images
 
 		public static Image LoadImage(String imageName)
 		{
-			return ImageProvider.LoadImage(aClass, imageName);
+			return ImageProvider.LoadImage(_instance, imageName);
 		}
 
 		public static Icon LoadIcon(String name)
