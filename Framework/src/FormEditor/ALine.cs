@@ -143,8 +143,7 @@ namespace Framework.FormEditor{
         /// Clamps the move so point A never goes to a negative X or Y; only A is checked, not B.
         /// </summary>
         public void FixResizeCommand(ResizeCommand c){
-            PointF a = _a.Val;
-            if ( a.X + c.xDelta < 0)
+            if ( _a.Val.X + c.xDelta < 0)
                     c.xDelta = -_a.Val.X;
             if (_a.Val.Y + c.yDelta < 0)
                 c.yDelta = -_a.Val.Y;

@@ -5,7 +5,7 @@ namespace Framework.FormEditor {
 	/// Summary description for MarkedElement.
 	/// </summary>
 	public interface MarkedElement {
-		bool Contains(PointF PointF);
+		bool Contains(PointF point);
 		PointF Location { get; set;}
 		void Mark(MarkedParent markedParent, User user);
 		void UnMark();

@@ -245,9 +245,9 @@ namespace Framework.FormEditor
 		/// <summary>
 		/// Lets the interface plugin determine if the location is within the rectangle (used by marking functionality)
 		/// </summary>
-		public bool Contains(PointF PointF)
+		public bool Contains(PointF point)
 		{
-			return _rect.Contains(PointF);
+			return _rect.Contains(point);
 		}
 
 		/// <summary>
