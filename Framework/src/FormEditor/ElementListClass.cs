@@ -78,7 +78,7 @@ namespace Framework.FormEditor
 			public bool AllowStartDrag(Point location)
 			{
 				// A drag starts only when the press is over a list item.
-				return _parent.IndexFromPoint(location) != -1;
+				return _parent.IndexFromPoint(location) != NoMatches;
 			}
 
 			public object GetDragData(Point location , Point currentLocation)

@@ -23,8 +23,8 @@ namespace Framework.FormEditor
 		public FormEditorControl(Canvas c)
 		{
 			_canvasControl = new CanvasControl(c);
-			GridPositioning.Line l= _gp.AddLine();
-			l.AddColumns(_label,_tb);
+			GridPositioning.Line line= _gp.AddLine();
+			line.AddColumns(_label,_tb);
 			_label.Font = new Font("Tahoma",8,FontStyle.Bold);
 			_label.TextAlign = ContentAlignment.MiddleLeft;
 			_toolbar = Framework.UI.WindowsForms.MenuAndToolbar.MenuAndToolbar.CreateToolBar(_tb);
