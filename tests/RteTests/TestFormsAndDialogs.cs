@@ -3,7 +3,7 @@ using NUnit.Framework;
 
 namespace RteTests
 {
-	/// <summary>Jobs 1-5, 13 and 14: start-up, contexts, tasks and forms, focus, dialogs, menus, status bar.</summary>
+	/// <summary>Start-up, contexts, tasks and forms, focus, dialogs, menus, status bar.</summary>
 	[TestFixture]
 	public class TestFormsAndDialogs
 	{

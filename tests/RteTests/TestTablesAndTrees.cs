@@ -2,7 +2,7 @@ using NUnit.Framework;
 
 namespace RteTests
 {
-	/// <summary>Jobs 6-9 on task 20: 1 tblParts, 2 colPart, 3 edtPart (repeatable), 4 trParts, 5 edtCode (mask ##-##), 6 dgParts (data table).</summary>
+	/// <summary>Tables, trees, timers, wide window, mask editor and drag and drop on task 20: 1 tblParts, 2 colPart, 3 edtPart (repeatable), 4 trParts, 5 edtCode (mask ##-##), 6 dgParts (data table).</summary>
 	[TestFixture]
 	public class TestTablesAndTrees
 	{

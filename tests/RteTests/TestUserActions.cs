@@ -5,7 +5,7 @@ using com.torrimex.unipaas.management.gui;
 
 namespace RteTests
 {
-	/// <summary>Job 16: user actions raised on the forms reach the core call that the RTE computes for them.</summary>
+	/// <summary>User actions raised on the forms reach the core call that the RTE computes for them.</summary>
 	[TestFixture]
 	public class TestUserActions
 	{
