@@ -1318,7 +1318,7 @@ namespace com.torrimex.rte
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTreeBase mgTree = task.getForm().getMgTree();
-            int level = (int)mgTree.getLevel(nodeId);
+            int level = mgTree.getLevel(nodeId);
             return level;
         }
 
@@ -1378,7 +1378,7 @@ namespace com.torrimex.rte
 
         private void LockTreeUpdate(int taskID, bool lockTree)
         {
-            Task task = (Task) RTEmanager.TasksManager.GetTaskByID(taskID);
+            Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             // An unknown task is ignored, so locking or cleaning a tree after its task closed does
             // nothing.
             if (task != null)
@@ -1390,7 +1390,7 @@ namespace com.torrimex.rte
 
         private void CleanTree(int taskID)
         {
-            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID);
+            Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             if (task != null)
             {
                 task.getForm().getMgTree().clean();
@@ -1415,7 +1415,7 @@ namespace com.torrimex.rte
         {
             ManagedExpVal sExpVal = (ManagedExpVal)MarshalUtils.UnMarshalIntPtrToObject(srcExpVal, typeof(ManagedExpVal));
             ManagedExpVal dExpVal = (ManagedExpVal)MarshalUtils.UnMarshalIntPtrToObject(destExpVal, typeof(ManagedExpVal));
-            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID);
+            Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             RteExpressionEvaluator rteEvaluator = new RteExpressionEvaluator();
             int ret = rteEvaluator.ConvertExpVal(sExpVal, ref dExpVal, task);
             // The converted value is written back into the caller's destination structure.
@@ -1801,7 +1801,7 @@ namespace com.torrimex.rte
 
         internal void InitMainProgramFormForParallelContext(int taskID)
         {
-            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID); //task must exist here
+            Task task = RTEmanager.TasksManager.GetTaskByID(taskID); //task must exist here
             RuntimeContext runtimeContext = ContextsManager.GetRuntimeContext(task.ContextID);
             // The main program is found by the task's context and control index, because each
             // parallel context has its own MDI frame form.
@@ -1813,7 +1813,7 @@ namespace com.torrimex.rte
 
         internal void CloseMainProgramFormForParallelContext(int taskID)
         {
-            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID);
+            Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             RuntimeContext ctx = ContextsManager.GetRuntimeContext(task.ContextID);
             // The context is marked as closing before the MDI frame is closed, so code running
             // during the close can see it.
@@ -2005,7 +2005,7 @@ namespace com.torrimex.rte
                         int entryIdx = programEntry.Idx;
                         int entryCompIdx = programEntry.Comp;
                         int ctlIdx = programEntry.getParentMgMenu().CtlIdx;
-                        char sourceContext = (char)programEntry.SourceContext;
+                        char sourceContext = programEntry.SourceContext;
                         int retCtxIdVee = programEntry.ReturnCtxIdVee;
                         int[] mainProgVars = prepareParamList(programEntry.MainProgVars);
                         RTEmanager.CoreExecutor.HandleProgramMenuSelection(task.ContextID, entryIdx, entryCompIdx, ctlIdx, mainProgVars, retCtxIdVee, sourceContext, true);

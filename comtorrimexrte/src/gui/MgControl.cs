@@ -254,7 +254,7 @@ namespace com.torrimex.rte.gui
 				for (int i = 0; i < ctrlCnt; i++)
 				{
 					com.torrimex.unipaas.management.gui.MgControlBase ctrolBase = SubformForm.getCtrl(i);
-					if (!((com.torrimex.unipaas.gui.GuiMgControl)ctrolBase).isColumnControl())
+					if (!ctrolBase.isColumnControl())
 					{
 						// A child becomes visible only if its own property, this value and all of
 						// its parents allow it.

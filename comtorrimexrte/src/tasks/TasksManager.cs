@@ -381,7 +381,7 @@ namespace com.torrimex.rte.tasks
 					{
 						// For a modal window, focus goes back to the parent's last parked control
 						// on the parent's current display line.
-						Manager.SetFocus(parentTask, (MgControlBase)parentTask.getLastParkedCtrl(), parentTask.getForm().DisplayLine);
+						Manager.SetFocus(parentTask, parentTask.getLastParkedCtrl(), parentTask.getForm().DisplayLine);
 					}
 
 					//activate top-most parent that is not subform.

@@ -24,10 +24,10 @@ namespace com.torrimex.rte.util {
                     // Struct element types have TypeCode.Object, so each one is copied with
                     // StructureToPtr.
                     case TypeCode.Object:
-                        System.Runtime.InteropServices.Marshal.StructureToPtr(array.GetValue(i), (IntPtr)(((IntPtr)rRoot).ToInt64() + (i * iSizeOne)), false);
+                        System.Runtime.InteropServices.Marshal.StructureToPtr(array.GetValue(i), (IntPtr)(rRoot.ToInt64() + (i * iSizeOne)), false);
 						break;
                     case TypeCode.Int32:
-                        System.Runtime.InteropServices.Marshal.WriteInt32((IntPtr)(((IntPtr)rRoot).ToInt64() + (i * iSizeOne)), (int)array.GetValue(i));
+                        System.Runtime.InteropServices.Marshal.WriteInt32((IntPtr)(rRoot.ToInt64() + (i * iSizeOne)), (int)array.GetValue(i));
 						break;
 				}
 			}
@@ -63,7 +63,7 @@ namespace com.torrimex.rte.util {
 
 		internal static Object UnMarshalIntPtrToObject(IntPtr rRoot, Type typeofManagedExpVal) {
 			// rRoot must point to memory laid out as typeofManagedExpVal.
-			return System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)rRoot.ToInt64(), typeofManagedExpVal);
+			return System.Runtime.InteropServices.Marshal.PtrToStructure(rRoot, typeofManagedExpVal);
 		}
 
         internal static int SizeOf(Type type)
