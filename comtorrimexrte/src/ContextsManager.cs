@@ -68,8 +68,7 @@ namespace com.torrimex.rte
         internal static RuntimeContext CreateClientContext(long contextID)
         {
             bool isFirstContext = false;
-            RuntimeContext rotCtx = CreateRuntimeContext(contextID, out isFirstContext);
-            return rotCtx;
+            return CreateRuntimeContext(contextID, out isFirstContext);
         }
 
         internal static void RemoveRuntimeContext(long contextID)

@@ -1256,16 +1256,14 @@ namespace com.torrimex.rte
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTree mgTree = (task.getForm().getMgTree() != null) ? (MgTree)task.getForm().getMgTree() : new MgTree(task);
-            int res = mgTree.GetTreeNodeFirstChild(parentNodeId);
-            return res;
+            return mgTree.GetTreeNodeFirstChild(parentNodeId);
         }
 
         private int GetTreeNodeNextSibling(int taskID, int nodeId)
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTree mgTree = (MgTree)task.getForm().getMgTree();
-            int res = mgTree.GetTreeNodeNextSibling(nodeId);
-            return res;
+            return mgTree.GetTreeNodeNextSibling(nodeId);
         }
 
         private void SetExpandTreeNode(int taskID, int nodeId, bool val)
@@ -1318,16 +1316,14 @@ namespace com.torrimex.rte
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTreeBase mgTree = task.getForm().getMgTree();
-            int level = mgTree.getLevel(nodeId);
-            return level;
+            return mgTree.getLevel(nodeId);
         }
 
         private int GetTreeNodeParent(int taskID, int nodeId)
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTreeBase mgTree = task.getForm().getMgTree();
-            int parentNodeId = mgTree.getParent(nodeId);
-            return parentNodeId;
+            return mgTree.getParent(nodeId);
         }
 
         private void ShowTreeTempEditor(int taskID)
@@ -1341,16 +1337,14 @@ namespace com.torrimex.rte
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTreeBase mgTree = task.getForm().getMgTree();
-            int numOfChilds = mgTree.GetNumberOfChildNodes(nodeId, directChildsOnly);
-            return numOfChilds;
+            return mgTree.GetNumberOfChildNodes(nodeId, directChildsOnly);
         }
 
         private int GetTreeNodeAfterDel(int taskID, int nodeId, bool gotoNextNode)
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTreeBase mgTree = task.getForm().getMgTree();
-            int lineAfter = mgTree.calcLineForRemove(gotoNextNode, nodeId);
-            return lineAfter;
+            return mgTree.calcLineForRemove(gotoNextNode, nodeId);
         }
 
         private void DeleteTreeNode(int taskID, int nodeId)
@@ -1569,7 +1563,6 @@ namespace com.torrimex.rte
             if (topMostForm != null)
             {
                 Commands.addAsync(CommandType.CLOSE_HELP_WINDOW, topMostForm);
-                topMostForm = null;
                 Commands.beginInvoke();
             }
         }
@@ -1652,9 +1645,7 @@ namespace com.torrimex.rte
 
         string EvalClipRead()
         {
-            string data = string.Empty;
-            data = Manager.ClipboardRead();
-            return data;
+            return Manager.ClipboardRead();
         }
         #endregion
 
@@ -1823,8 +1814,7 @@ namespace com.torrimex.rte
 
         internal bool IsGuiThread()
         {
-            bool isGui = Misc.IsGuiThread();
-            return isGui;
+            return Misc.IsGuiThread();
         }
 
         internal void MarkWorkThread()
@@ -1951,9 +1941,7 @@ namespace com.torrimex.rte
             Task task = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
 
             // when menu().NewMenu is called, if menu was added to menumanager - remove it before nulling
-            bool res = Manager.MenuManager.MenuReset(task, t);
-
-            return res;
+            return Manager.MenuManager.MenuReset(task, t);
         }
 
         internal bool EvalMenuSetName(int taskID, string entryName, string entryText)
@@ -2116,8 +2104,7 @@ namespace com.torrimex.rte
             {
                 Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
                 global::com.torrimex.unipaas.management.gui.DVControlManager dvControlManager = task.getForm().DVControlManager;
-                int pos = dvControlManager.InsertRow();
-                return pos;
+                return dvControlManager.InsertRow();
             }
             internal static void DeleteRow(int taskID, int rowIdx, ref int nextPosIsn, ref int nextRowIdx)
             {

@@ -151,8 +151,7 @@ namespace com.torrimex.rte.dotnet
         internal static int CreateDNMemberInfo(int ObjectHandle)
         {
             var dnMemberInfo = unipaas.dotnet.DNManager.getInstance().CreateDNMemberInfo(ObjectHandle);
-            int DNMemberInfoCollectionKey = DNMemberInfoCollection.getInstance().createEntry(dnMemberInfo);
-            return DNMemberInfoCollectionKey;
+            return DNMemberInfoCollection.getInstance().createEntry(dnMemberInfo);
         }
         #endregion
 

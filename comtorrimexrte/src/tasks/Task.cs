@@ -101,8 +101,7 @@ namespace com.torrimex.rte.tasks
             int taskId;
             Int32.TryParse(getTaskTag(), out taskId);
 
-            int nPos = RTEmanager.CoreExecutor.GetDVControlPosition(ContextID, taskId);
-            return nPos;
+            return RTEmanager.CoreExecutor.GetDVControlPosition(ContextID, taskId);
         }
 
         public override void getFieldValue(FieldDef fieldDef, ref string value, ref bool isNull)
@@ -209,8 +208,7 @@ namespace com.torrimex.rte.tasks
             int taskId;
             Int32.TryParse(getTaskTag(), out taskId);
             // Unlike GetFieldValue, this engine call takes the field id before the task id.
-            bool isNull = RTEmanager.CoreExecutor.IsFieldNull(ContextID, fieldDef.getId() + 1, taskId);
-            return isNull;
+            return RTEmanager.CoreExecutor.IsFieldNull(ContextID, fieldDef.getId() + 1, taskId);
         }
 
 		internal void FillData(MgFormBase parentFrom)
@@ -231,8 +229,7 @@ namespace com.torrimex.rte.tasks
 
         public override MgFormBase ConstructMgForm(ref bool alreadySetParentForm)
         {
-            var frm = new MgForm();
-            return frm;
+            return new MgForm();
         }
 
         public override String CalculateExpression(int expId, StorageAttribute resType, Int32 length, bool contentTypeUnicode, StorageAttribute resCellType)
@@ -264,8 +261,7 @@ namespace com.torrimex.rte.tasks
                     runtimeCtx.FrameForm = Form;
             }
 
-            ITask retValue = base.InitForm();
-            return retValue;
+            return base.InitForm();
 		}
 	}
 }
