@@ -604,7 +604,7 @@ namespace com.torrimex.rte
             switch (menuEntryEvent.menuType())
             {
                 case MenuEntry.MenuType.Keyboard:
-                    RTEmanager.CoreExecutor.AddKeyboardEvent(contextID, menuEntryEvent.KbdEvent.getModifier(), menuEntryEvent.KbdEvent.getKeyCode(), false, '\u0000', destinationContext);
+                    RTEmanager.CoreExecutor.AddKeyboardEvent(contextID, menuEntryEvent.KbdEvent.getModifier(), menuEntryEvent.KbdEvent.getKeyCode(), false, MgConstants.MG_CHAR_NULL, destinationContext);
                     break;
                 case MenuEntry.MenuType.Event:
                     RTEmanager.CoreExecutor.HandleInternalEventMenuSelection(contextID, menuEntryEvent.InternalEvent, mpVars, destinationContext);

@@ -1856,7 +1856,7 @@ namespace com.torrimex.rte
         {
           Marshal.FreeHGlobal(dataPtr);
           // The pointer is zeroed after freeing, so the caller cannot free the same block twice.
-          dataPtr = (IntPtr)0;
+          dataPtr = IntPtr.Zero;
         }
         #endregion controls count I
 

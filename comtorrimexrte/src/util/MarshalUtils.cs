@@ -10,7 +10,7 @@ namespace com.torrimex.rte.util {
 			int iSizeOne = System.Runtime.InteropServices.Marshal.SizeOf(array.GetType().GetElementType());
 			Type arrayType = array.GetType().GetElementType();
 
-			IntPtr rRoot = (IntPtr)0;
+			IntPtr rRoot = IntPtr.Zero;
 
             // The caller owns this block and must release it with FreeIntPtr. An empty array still
             // gets an allocation of zero bytes.
