@@ -24,10 +24,10 @@ namespace com.torrimex.rte
         /// </summary>
         private static RuntimeContext CreateRuntimeContext(long contextID, out bool isFirstContext)
         {
-            RuntimeContext rotCtx = new RuntimeContext(contextID);
+            RuntimeContext runtimeCtx = new RuntimeContext(contextID);
             lock (_runtimeContextsLock)
             {
-                _runtimeContexts.Add(rotCtx);
+                _runtimeContexts.Add(runtimeCtx);
                 isFirstContext = (_runtimeContexts.Count == 1);
             }
 
@@ -36,7 +36,7 @@ namespace com.torrimex.rte
             if (isFirstContext)
                 GlobalcontextID = contextID;
 
-            return rotCtx;
+            return runtimeCtx;
         }
 
         /// <summary>
@@ -45,24 +45,24 @@ namespace com.torrimex.rte
         internal static RuntimeContext CreateOLContext(long contextID)
         {
             bool isFirstContext = false;
-            RuntimeContext rotCtx = CreateRuntimeContext(contextID, out isFirstContext);
+            RuntimeContext runtimeCtx = CreateRuntimeContext(contextID, out isFirstContext);
             if (isFirstContext)
             {
                 LastActivatedMDICtxId = contextID;
-                rotCtx.IsMDI = true;
+                runtimeCtx.IsMDI = true;
             }
             else
             {
-                rotCtx.IsParallel = true;
+                runtimeCtx.IsParallel = true;
                 // A parallel context can only be created after the first one exists; if the global
                 // context has been removed, firstCtx is null and the next line throws.
                 RuntimeContext firstCtx = GetRuntimeContext(GlobalcontextID);
                 
                 // in some cases, we lose the LastClickedMenuUid value, in Main context, and have to keep its value 
-                rotCtx.LastClickedMenuUid = firstCtx.LastClickedMenuUid;
+                runtimeCtx.LastClickedMenuUid = firstCtx.LastClickedMenuUid;
             }
 
-            return rotCtx;
+            return runtimeCtx;
         }
 
         internal static RuntimeContext CreateClientContext(long contextID)

@@ -876,10 +876,10 @@ namespace com.torrimex.rte
             int valueEntry = dnObjectsCollection.CreateEntry(null);
             dnObjectsCollection.Update(valueEntry, dnControlValue);
 
-            int cmdIdx = ((MgControl)guiMgCtrl).getDitIdx();
+            int ditIdx = ((MgControl)guiMgCtrl).getDitIdx();
             String taskTag = ((MgControl)guiMgCtrl).getForm().getTask().getTaskTag();
             long contextID = ((MgControl)guiMgCtrl).getForm().getTask().ContextID;
-            RTEmanager.CoreExecutor.AddAction(contextID, taskTag, cmdIdx, (int)CommandType.DN_CTRL_VALUE_CHANGED,
+            RTEmanager.CoreExecutor.AddAction(contextID, taskTag, ditIdx, (int)CommandType.DN_CTRL_VALUE_CHANGED,
                                               valueEntry, line, false, true);
         }
 

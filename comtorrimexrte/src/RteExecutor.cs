@@ -79,18 +79,18 @@ namespace com.torrimex.rte
         /// <param name="xmlData">The content of the menu file</param>
         internal void ReloadMenus(double contextID, int ctlIdx, string xmlData)
         {
-            Task t = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
+            Task mainProgram = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
             byte[] bArray = System.Text.Encoding.Unicode.GetBytes(xmlData);
 
             // The length check runs first, so the byte comparison only runs on arrays of equal
             // size. xmlData is encoded as UTF-16, two bytes per character: a 500-character menu
             // file gives a 1000-byte array. Identical content leaves the menus and the open frame
             // form untouched.
-            bool menusChanged = t.getMenusContent().Length != bArray.Length || !Misc.CompareByteArray(t.getMenusContent(), bArray, bArray.Length);
+            bool menusChanged = mainProgram.getMenusContent().Length != bArray.Length || !Misc.CompareByteArray(mainProgram.getMenusContent(), bArray, bArray.Length);
             if (menusChanged)
             {
                 // replace the old menus content with the received new content
-                t.setMenusContent(System.Text.Encoding.Unicode.GetBytes(xmlData));
+                mainProgram.setMenusContent(System.Text.Encoding.Unicode.GetBytes(xmlData));
                 
                 // If the task of the context is open then reload the menu as well
                 MgFormBase form = ContextsManager.GetRuntimeContext((long)contextID).FrameForm;
@@ -1623,12 +1623,12 @@ namespace com.torrimex.rte
         #region Evaluate opcode
         internal int EvaluateOpcode(int taskID, int opCode, IntPtr expVals, int size, ref IntPtr resVal)
         {
-            ManagedExpVal[] MexpVals = new ManagedExpVal[size];
-            MarshalUtils.UnMarshalToArray(expVals, MexpVals);
+            ManagedExpVal[] managedExpVals = new ManagedExpVal[size];
+            MarshalUtils.UnMarshalToArray(expVals, managedExpVals);
             ManagedExpVal retVal = (ManagedExpVal)MarshalUtils.UnMarshalIntPtrToObject(resVal, typeof(ManagedExpVal));
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             RteExpressionEvaluator rteEvaluator = new RteExpressionEvaluator();
-            int ret = rteEvaluator.EvaluateOpcode(task, opCode, MexpVals, ref retVal);
+            int ret = rteEvaluator.EvaluateOpcode(task, opCode, managedExpVals, ref retVal);
             // The result is marshalled back into the caller's buffer, and the return code comes
             // from the evaluator.
             MarshalUtils.MarshalObjectToIntPtr(retVal, resVal, false);
@@ -1840,16 +1840,16 @@ namespace com.torrimex.rte
 
           wcStrPtr = Marshal.StringToHGlobalUni("Example Vendor");
 
-          BridgeTestClass_M pClsUnmnaged = (BridgeTestClass_M)Marshal.PtrToStructure(refUnmanagedSampleClass, typeof(BridgeTestClass_M));
+          BridgeTestClass_M sampleClass = (BridgeTestClass_M)Marshal.PtrToStructure(refUnmanagedSampleClass, typeof(BridgeTestClass_M));
 
-          pClsUnmnaged.Str = "Hello world !";
-          pClsUnmnaged.iVar = 1000;
-          pClsUnmnaged.bnFlag = true;
-          pClsUnmnaged.arr = new sbyte[] { 0x4d, 0x41, 0x47, 0x49, 0x43, 0x00 };
-          pClsUnmnaged.obj.i = 2000;
-          pClsUnmnaged.obj.j = 3000;
+          sampleClass.Str = "Hello world !";
+          sampleClass.iVar = 1000;
+          sampleClass.bnFlag = true;
+          sampleClass.arr = new sbyte[] { 0x4d, 0x41, 0x47, 0x49, 0x43, 0x00 };
+          sampleClass.obj.i = 2000;
+          sampleClass.obj.j = 3000;
 
-          Marshal.StructureToPtr(pClsUnmnaged, refUnmanagedSampleClass, false);
+          Marshal.StructureToPtr(sampleClass, refUnmanagedSampleClass, false);
         }
 
         internal void FreeAllocatedMemory(ref IntPtr dataPtr)

@@ -45,12 +45,12 @@ namespace com.torrimex.rte.dotnet
         {
             // The object currently at the destination key is first stored in the context's field
             // previous value entry, then the destination is overwritten from the source.
-            Object dnSrcObject = unipaas.dotnet.DNManager.getInstance().DNObjectsCollection.GetDNObj(destDNObjectsCollectionKey);
+            Object dnPrevObject = unipaas.dotnet.DNManager.getInstance().DNObjectsCollection.GetDNObj(destDNObjectsCollectionKey);
 
-            var rtc = (RuntimeContext)unipaas.Manager.GetCurrentRuntimeContext();
-            int dnDestObject = rtc.FieldPrevValueObjectsCollectionkey;
+            var runtimeContext = (RuntimeContext)unipaas.Manager.GetCurrentRuntimeContext();
+            int prevValueKey = runtimeContext.FieldPrevValueObjectsCollectionkey;
 
-            unipaas.dotnet.DNManager.getInstance().UpdateDNObject(dnDestObject, dnSrcObject);
+            unipaas.dotnet.DNManager.getInstance().UpdateDNObject(prevValueKey, dnPrevObject);
 
             // An expression source is a member-info key, and a key of 0 leaves the destination
             // unchanged. Otherwise the source is a regular object key.
@@ -60,8 +60,8 @@ namespace com.torrimex.rte.dotnet
             }
             else
             {
-                Object dnDestObjectInstance = unipaas.dotnet.DNManager.getInstance().DNObjectsCollection.GetDNObj(srcKey);
-                unipaas.dotnet.DNManager.getInstance().UpdateDNObject(destDNObjectsCollectionKey, dnDestObjectInstance);
+                Object dnSrcObject = unipaas.dotnet.DNManager.getInstance().DNObjectsCollection.GetDNObj(srcKey);
+                unipaas.dotnet.DNManager.getInstance().UpdateDNObject(destDNObjectsCollectionKey, dnSrcObject);
             }
         }
 

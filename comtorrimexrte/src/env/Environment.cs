@@ -119,14 +119,14 @@ namespace com.torrimex.rte.env
     	{
             // The tables are filled from the UTF-8 bytes of the text, so non-ASCII characters take
             // more than one byte each.
-            byte[] c = System.Text.Encoding.UTF8.GetBytes(content);
-            Manager.GetFontsTable().FillFrom(c);
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(content);
+            Manager.GetFontsTable().FillFrom(bytes);
         }
 
         internal static void FillColorsTable(String content)
         {
-            byte[] c = System.Text.Encoding.UTF8.GetBytes(content);
-            Manager.GetColorsTable().FillFrom(c);
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(content);
+            Manager.GetColorsTable().FillFrom(bytes);
         }
 
         internal bool GetAccessTest()

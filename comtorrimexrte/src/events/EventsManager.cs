@@ -74,8 +74,8 @@ namespace com.torrimex.rte.events {
             }
             else {
                 // Only the first character of text is passed; empty or null text sends '\0'.
-                char c = !String.IsNullOrEmpty(text) ? text[0] : '\0';
-                RTEmanager.CoreExecutor.AddKeyboardEvent(contextId, modifier, keyCode, isActChar, c, "");
+                char firstChar = !String.IsNullOrEmpty(text) ? text[0] : '\0';
+                RTEmanager.CoreExecutor.AddKeyboardEvent(contextId, modifier, keyCode, isActChar, firstChar, "");
             }
 		}
 

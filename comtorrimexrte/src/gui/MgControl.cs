@@ -253,17 +253,17 @@ namespace com.torrimex.rte.gui
 				int ctrlCnt = SubformForm.getCtrlCount();
 				for (int i = 0; i < ctrlCnt; i++)
 				{
-					com.torrimex.unipaas.management.gui.MgControlBase ctrolBase = SubformForm.getCtrl(i);
-					if (!ctrolBase.isColumnControl())
+					com.torrimex.unipaas.management.gui.MgControlBase childCtrl = SubformForm.getCtrl(i);
+					if (!childCtrl.isColumnControl())
 					{
 						// A child becomes visible only if its own property, this value and all of
 						// its parents allow it.
-						bool newVal = ctrolBase.GetComputedBooleanProperty(propId) && val;
+						bool newVal = childCtrl.GetComputedBooleanProperty(propId) && val;
 						if (newVal)
-							newVal = ctrolBase.isParentPropValue(propId);
+							newVal = childCtrl.isParentPropValue(propId);
 						// send newVal instead of val: - make sure that children will become visible only if all parent controls are visible.
-						com.torrimex.unipaas.Commands.addAsync(commandType, ctrolBase, ctrolBase.getDisplayLine(false), newVal);
-						ctrolBase.updateChildrenPropValue(propId, commandType, newVal);
+						com.torrimex.unipaas.Commands.addAsync(commandType, childCtrl, childCtrl.getDisplayLine(false), newVal);
+						childCtrl.updateChildrenPropValue(propId, commandType, newVal);
 					}
 				}
 			}

@@ -143,7 +143,7 @@ namespace com.torrimex.rte.tasks
                 int taskId = int.Parse(tag);
                 string serializedTask = RTEmanager.CoreExecutor.SerializeTask(ContextID, taskId);
                 // The runtime context has a single shared parser, so it is swapped for one over
-                // the serialized task and then restored afterwards. An exception before line 625
+                // the serialized task and then restored afterwards. An exception while it is parsed
                 // leaves the temporary parser in place.
                 XmlParser oldParser = Manager.GetCurrentRuntimeContext().Parser;
                 XmlParser tempParser = new XmlParser(serializedTask);
@@ -211,7 +211,7 @@ namespace com.torrimex.rte.tasks
             return RTEmanager.CoreExecutor.IsFieldNull(ContextID, fieldDef.getId() + 1, taskId);
         }
 
-		internal void FillData(MgFormBase parentFrom)
+		internal void FillData(MgFormBase parentForm)
         {
             XmlParser parser = Manager.GetCurrentRuntimeContext().Parser;
             fillAttributes();
@@ -224,7 +224,7 @@ namespace com.torrimex.rte.tasks
 
             do 
             { }
-            while (initInnerObjects(parser.getNextTag(), parentFrom)); 
+            while (initInnerObjects(parser.getNextTag(), parentForm)); 
         }
 
         public override MgFormBase ConstructMgForm(ref bool alreadySetParentForm)

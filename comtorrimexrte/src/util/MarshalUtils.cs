@@ -6,28 +6,28 @@ namespace com.torrimex.rte.util {
 		// get the array as IntPtr representation
 		// use statement / int: for handle scenario. Can be done for structs also in similar way
 		internal static IntPtr MarshalToIntPtr(Array array) {
-			int cb = array.Length;
-			int iSizeOne = System.Runtime.InteropServices.Marshal.SizeOf(array.GetType().GetElementType());
+			int length = array.Length;
+			int elementSize = System.Runtime.InteropServices.Marshal.SizeOf(array.GetType().GetElementType());
 			Type arrayType = array.GetType().GetElementType();
 
 			IntPtr rRoot = IntPtr.Zero;
 
             // The caller owns this block and must release it with FreeIntPtr. An empty array still
             // gets an allocation of zero bytes.
-            rRoot = System.Runtime.InteropServices.Marshal.AllocHGlobal(iSizeOne * cb);
+            rRoot = System.Runtime.InteropServices.Marshal.AllocHGlobal(elementSize * length);
 
             TypeCode typeCode = Type.GetTypeCode(arrayType);
-			// Element i starts at byte i * iSizeOne. For example, with 4-byte ints, index 3 starts
+			// Element i starts at byte i * elementSize. For example, with 4-byte ints, index 3 starts
 			// at offset 12.
-			for (int i = 0; i < cb; i++) {
+			for (int i = 0; i < length; i++) {
 				switch (typeCode) {
                     // Struct element types have TypeCode.Object, so each one is copied with
                     // StructureToPtr.
                     case TypeCode.Object:
-                        System.Runtime.InteropServices.Marshal.StructureToPtr(array.GetValue(i), (IntPtr)(rRoot.ToInt64() + (i * iSizeOne)), false);
+                        System.Runtime.InteropServices.Marshal.StructureToPtr(array.GetValue(i), (IntPtr)(rRoot.ToInt64() + (i * elementSize)), false);
 						break;
                     case TypeCode.Int32:
-                        System.Runtime.InteropServices.Marshal.WriteInt32((IntPtr)(rRoot.ToInt64() + (i * iSizeOne)), (int)array.GetValue(i));
+                        System.Runtime.InteropServices.Marshal.WriteInt32((IntPtr)(rRoot.ToInt64() + (i * elementSize)), (int)array.GetValue(i));
 						break;
 				}
 			}
@@ -38,32 +38,32 @@ namespace com.torrimex.rte.util {
 		internal static void UnMarshalToArray(IntPtr rRoot, Array array) {
 			// The length of the target array decides how many elements are read, so rRoot must
 			// hold at least Length * element size bytes.
-			int cb = array.Length;
+			int length = array.Length;
 			Type arrayType = array.GetType().GetElementType();
 
-			int iSizeOne = System.Runtime.InteropServices.Marshal.SizeOf(arrayType);
+			int elementSize = System.Runtime.InteropServices.Marshal.SizeOf(arrayType);
             TypeCode typeCode = Type.GetTypeCode(arrayType);
 
-			for (int i = 0; i < cb; i++) {
+			for (int i = 0; i < length; i++) {
 				switch (typeCode) {
                     case TypeCode.Object:
-                        array.SetValue(System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)(rRoot.ToInt64() + (i * iSizeOne)), arrayType), i);
+                        array.SetValue(System.Runtime.InteropServices.Marshal.PtrToStructure((IntPtr)(rRoot.ToInt64() + (i * elementSize)), arrayType), i);
 						break;
                     case TypeCode.Int32:
-                        array.SetValue(System.Runtime.InteropServices.Marshal.ReadInt32(rRoot, i * iSizeOne), i);
+                        array.SetValue(System.Runtime.InteropServices.Marshal.ReadInt32(rRoot, i * elementSize), i);
 						break;
                     case TypeCode.Boolean:
                         // Each flag is read as a 4-byte int at its element offset, and any nonzero
                         // value becomes true.
-                        array.SetValue((System.Runtime.InteropServices.Marshal.ReadInt32(rRoot, i * iSizeOne) == 0 ? false : true), i);
+                        array.SetValue((System.Runtime.InteropServices.Marshal.ReadInt32(rRoot, i * elementSize) == 0 ? false : true), i);
 						break;
 				}
 			}
 		}
 
-		internal static Object UnMarshalIntPtrToObject(IntPtr rRoot, Type typeofManagedExpVal) {
-			// rRoot must point to memory laid out as typeofManagedExpVal.
-			return System.Runtime.InteropServices.Marshal.PtrToStructure(rRoot, typeofManagedExpVal);
+		internal static Object UnMarshalIntPtrToObject(IntPtr rRoot, Type structureType) {
+			// rRoot must point to memory laid out as structureType.
+			return System.Runtime.InteropServices.Marshal.PtrToStructure(rRoot, structureType);
 		}
 
         internal static int SizeOf(Type type)
