@@ -574,7 +574,7 @@ namespace com.torrimex.rte
             MgFormBase form = null;
             Manager.MenuManager.WindowList.LastProcessedAction = nextWindow ? MENU.WINDOWS_ENTRY.MENU_WINDOWS_NEXT : MENU.WINDOWS_ENTRY.MENU_WINDOWS_PREVIOS;
             // Any positive key mapping marks the switch as coming from the keyboard.
-            Manager.MenuManager.WindowList.SourceIsKbd = keyBoardMappingKey > 0 ? true : false;
+            Manager.MenuManager.WindowList.SourceIsKbd = keyBoardMappingKey > 0;
             if (nextWindow)
                 form = Manager.MenuManager.WindowList.GetNext();
             else

@@ -184,7 +184,7 @@ namespace com.torrimex.rte.gui
                         val = false;
                     }
                     else
-                        updateThis = (SubformForm == null) ? false : true;
+                        updateThis = SubformForm != null;
                 }
                 if (updateThis)
                 {
@@ -204,7 +204,7 @@ namespace com.torrimex.rte.gui
 		private bool IsSubformCurrent()
 		{
 			bool isCurrentForm = false;
-			TaskBase controlTask = ((RTEmanager.TasksManager.LastFocusedTask == null) ? null : RTEmanager.TasksManager.LastFocusedTask);
+			TaskBase controlTask = RTEmanager.TasksManager.LastFocusedTask;
 			TaskBase subFrmTask = ((SubformForm == null) ? null : SubformForm.getTask());
 			com.torrimex.unipaas.management.gui.MgControlBase ctrl = this;
 			if (controlTask != null && subFrmTask != null)

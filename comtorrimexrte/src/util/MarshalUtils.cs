@@ -55,7 +55,7 @@ namespace com.torrimex.rte.util {
                     case TypeCode.Boolean:
                         // Each flag is read as a 4-byte int at its element offset, and any nonzero
                         // value becomes true.
-                        array.SetValue((System.Runtime.InteropServices.Marshal.ReadInt32(rRoot, i * elementSize) == 0 ? false : true), i);
+                        array.SetValue(System.Runtime.InteropServices.Marshal.ReadInt32(rRoot, i * elementSize) != 0, i);
 						break;
 				}
 			}
