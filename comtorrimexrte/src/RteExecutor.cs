@@ -1865,13 +1865,13 @@ namespace com.torrimex.rte
         #region On Menu <form> events
         internal string EvalGetMenuPath(double contextID, int ctlIdx, int taskID)
         {
-            Task task = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
+            Task mainProg = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
             // Tasks are looked up by the string form of the ID here, the string overload of
             // GetTaskByID.
-            Task t = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
-            int lastClickedMenuUid = ContextsManager.GetRuntimeContext(t.ContextID).LastClickedMenuUid;
+            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
+            int lastClickedMenuUid = ContextsManager.GetRuntimeContext(task.ContextID).LastClickedMenuUid;
 
-            return Manager.MenuManager.GetMenuPath(task, lastClickedMenuUid);
+            return Manager.MenuManager.GetMenuPath(mainProg, lastClickedMenuUid);
         }
 
         internal bool EvalMenuCheckByName(int taskID, string entryName, bool check)
@@ -1906,18 +1906,18 @@ namespace com.torrimex.rte
 
         internal int EvalGetMenuIdx(double contextID, int ctlIdx, string entryName, bool isPublic)
         {
-            Task task = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
+            Task mainProg = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
 
-            return Manager.MenuManager.GetMenuIdx(task, entryName, isPublic);
+            return Manager.MenuManager.GetMenuIdx(mainProg, entryName, isPublic);
         }
       
         // In case the menu has subMenu/s the given menu which is to be added might be added inside the submenu/s.
         // Such cases arised on RT: If there is more than one instance of such submenu.
         internal Boolean EvalMenuAdd(double contextID, int ctlIdx, int taskID, int menuIndex, string menuPath)
         {
-            Task task = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
-            Task t = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
-            bool res = Manager.MenuManager.MenuAdd(task, t, menuIndex, menuPath);
+            Task mainProg = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
+            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
+            bool res = Manager.MenuManager.MenuAdd(mainProg, task, menuIndex, menuPath);
 
             Commands.beginInvoke();
          
@@ -1926,9 +1926,9 @@ namespace com.torrimex.rte
 
         internal bool EvalMenuRemove(double contextID, int ctlIdx, int taskID, int menuIndex, string menuPath) // menulineIndex == compIdx
         {
-            Task task = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
-            Task t = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
-            bool res = Manager.MenuManager.MenuRemove(task, t, menuIndex, menuPath);
+            Task mainProg = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
+            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
+            bool res = Manager.MenuManager.MenuRemove(mainProg, task, menuIndex, menuPath);
 
             Commands.beginInvoke();
 
@@ -1937,11 +1937,11 @@ namespace com.torrimex.rte
 
         internal bool EvalMenuReset(double contextID, int ctlIdx, int taskID)
         {
-            Task t = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
-            Task task = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
+            Task task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
+            Task mainProg = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
 
             // when menu().NewMenu is called, if menu was added to menumanager - remove it before nulling
-            return Manager.MenuManager.MenuReset(task, t);
+            return Manager.MenuManager.MenuReset(mainProg, task);
         }
 
         internal bool EvalMenuSetName(int taskID, string entryName, string entryText)
