@@ -271,7 +271,7 @@ namespace com.torrimex.rte
                 // restored afterwards.
                 topMostForm = (runtimeContext.LastFocusedTask != null) ? runtimeContext.LastFocusedTask.getTopMostForm() : runtimeContext.FrameForm;
             }
-            int res = Commands.messageBox((GuiMgForm)topMostForm, title, message, style);
+            int res = Commands.messageBox(topMostForm, title, message, style);
 
             if (topMostForm != null)
             {

@@ -482,9 +482,9 @@ namespace com.torrimex.rte.tasks
 						rtCtxGlobal.RefreshMenusAndStatusBar();
 					}
 
-					Commands.addAsync(CommandType.DISABLE_MENU, null, (GuiMgForm)runtimeContext.FrameForm, MenuStyle.STANDARD, (GuiMgMenu)pulldownMenu, true);
+					Commands.addAsync(CommandType.DISABLE_MENU, null, runtimeContext.FrameForm, MenuStyle.STANDARD, pulldownMenu, true);
 					if (runtimeContext.FrameForm.ShouldCreateToolbar)
-						Commands.addAsync(CommandType.CREATE_TOOLBAR, (GuiMgForm)runtimeContext.FrameForm, pulldownMenu.getToolbar(runtimeContext.FrameForm));
+						Commands.addAsync(CommandType.CREATE_TOOLBAR, runtimeContext.FrameForm, pulldownMenu.getToolbar(runtimeContext.FrameForm));
 
 					Commands.beginInvoke();
 				}
