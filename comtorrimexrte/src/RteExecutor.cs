@@ -13,6 +13,7 @@ using com.torrimex.unipaas.management.data;
 using com.torrimex.unipaas.management.exp;
 using com.torrimex.unipaas.gui;
 using com.torrimex.util;
+using com.torrimex.gui;
 using com.torrimex.unipaas.dotnet;
 using com.torrimex.unipaas.util;
 using Manager = com.torrimex.unipaas.Manager;
@@ -2037,25 +2038,25 @@ namespace com.torrimex.rte
             // Codes outside 0–6 fall back to Modifiers.NONE.
             switch (modifierCode)
             {
-                case 0: // Event.NONE
+                case Event.NONE:
                     retModifier = Modifiers.NONE;
                     break;
-                case 1: // Event.CTRL
+                case Event.CTRL:
                     retModifier = Modifiers.CTRL;
                     break;
-                case 2: // Event.SHIFT
+                case Event.SHIFT:
                     retModifier = Modifiers.SHIFT;
                     break;
-                case 3: // Event.ALT
+                case Event.ALT:
                     retModifier = Modifiers.ALT;
                     break;
-                case 4: // Event.XCTRL
+                case Event.XCTRL:
                     retModifier = Modifiers.XCTRL;
                     break;
-                case 5: // Event.XSHIFT
+                case Event.XSHIFT:
                     retModifier = Modifiers.XSHIFT;
                     break;
-                case 6: // Event.XALT
+                case Event.XALT:
                     retModifier = Modifiers.XALT;
                     break;
             }
