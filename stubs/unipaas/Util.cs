@@ -176,11 +176,11 @@ namespace com.torrimex.win32
 	public class ImeParam { }
 }
 
-namespace com.torrimex.gui.events { class P { } }
-namespace com.torrimex.comctl32 { class P { } }
-namespace com.torrimex.unipaas.management.utils { class P { } }
-namespace com.torrimex.unipaas.management.res { class P { } }
-namespace com.torrimex.unipaas.management.resource { class P { } }
+namespace com.torrimex.gui.events { class NamespacePlaceholder { } }
+namespace com.torrimex.comctl32 { class NamespacePlaceholder { } }
+namespace com.torrimex.unipaas.management.utils { class NamespacePlaceholder { } }
+namespace com.torrimex.unipaas.management.res { class NamespacePlaceholder { } }
+namespace com.torrimex.unipaas.management.resource { class NamespacePlaceholder { } }
 namespace gui
 {
 	public class RefreshOnlyAfterFormIsRefreshedRule : com.torrimex.unipaas.management.gui.IRefreshRule
