@@ -81,13 +81,13 @@ namespace com.torrimex.rte
         internal void ReloadMenus(double contextID, int ctlIdx, string xmlData)
         {
             Task mainProgram = RTEmanager.GetMainProgram((long)contextID, ctlIdx);
-            byte[] bArray = System.Text.Encoding.Unicode.GetBytes(xmlData);
+            byte[] newMenusContent = System.Text.Encoding.Unicode.GetBytes(xmlData);
 
             // The length check runs first, so the byte comparison only runs on arrays of equal
             // size. xmlData is encoded as UTF-16, two bytes per character: a 500-character menu
             // file gives a 1000-byte array. Identical content leaves the menus and the open frame
             // form untouched.
-            bool menusChanged = mainProgram.getMenusContent().Length != bArray.Length || !Misc.CompareByteArray(mainProgram.getMenusContent(), bArray, bArray.Length);
+            bool menusChanged = mainProgram.getMenusContent().Length != newMenusContent.Length || !Misc.CompareByteArray(mainProgram.getMenusContent(), newMenusContent, newMenusContent.Length);
             if (menusChanged)
             {
                 // replace the old menus content with the received new content
