@@ -53,8 +53,7 @@ namespace com.torrimex.rte.events {
             // needs both.
             if (code == Event.utilitySelect) {
                 // find out what was the col which was selected
-                int line = 0;
-                line = ctrl.getForm().DisplayLine;
+                int line = ctrl.getForm().DisplayLine;
                 // The suggested value must hold the selected column as a decimal integer;
                 // int.Parse throws otherwise.
                 col = int.Parse(suggestedValue);

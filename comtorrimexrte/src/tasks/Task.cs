@@ -139,8 +139,7 @@ namespace com.torrimex.rte.tasks
             if (IsPartiallyLoaded)
             {
                 IsPartiallyLoaded = false;
-                string tag = getTaskTag();
-                int taskId = int.Parse(tag);
+                int taskId = int.Parse(getTaskTag());
                 string serializedTask = RTEmanager.CoreExecutor.SerializeTask(ContextID, taskId);
                 // The runtime context has a single shared parser, so it is swapped for one over
                 // the serialized task and then restored afterwards. An exception while it is parsed
