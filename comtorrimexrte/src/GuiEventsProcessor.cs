@@ -340,7 +340,7 @@ namespace com.torrimex.rte
                  // associated list. When that property is off, rowOrItemNumber stays 0.
                  if (mgControl.Type == ControlType.COMBO_BOX && val == "") // MultiMarkable using Associated list
                  {
-                     bool acceptAssociatedList = mgControl.GetComputedBooleanProperty(ComputedPropertyID.COMBO_MULTIMARK_ASSOCIATED_LIST, false);
+                     bool acceptAssociatedList = (bool)mgControl.GetComputedBooleanProperty(ComputedPropertyID.COMBO_MULTIMARK_ASSOCIATED_LIST, false);
                      if(acceptAssociatedList)
                      {
                          rowOrItemNumber = -1; // Send -1, because there is no item number which will be sent with pseudo selection event
@@ -366,7 +366,7 @@ namespace com.torrimex.rte
                     rowOrItemNumber,
                     line,
                     mgControl.isWideControl(),
-                    mgControl.GetComputedBooleanProperty(ComputedPropertyID.SAVE_ON_EXIT, true));
+                    (bool)mgControl.GetComputedBooleanProperty(ComputedPropertyID.SAVE_ON_EXIT, true));
              }
 
              // ProduceClick is queued after the selection action so that the engine handles the
@@ -537,7 +537,7 @@ namespace com.torrimex.rte
             int compIdx = menuEntryProgram.Comp;
             int[] mpVars = null;
             int ctlIdx = menuEntryProgram.getParentMgMenu().CtlIdx;
-            char sourceCtx = menuEntryProgram.SourceContext;
+            char sourceCtx = (char)menuEntryProgram.SourceContext;
             int returnCtxVee = menuEntryProgram.ReturnCtxIdVee;
 
             // global menu -> change last action 
@@ -904,7 +904,7 @@ namespace com.torrimex.rte
 
         private void InitWindowListItems(GuiMgForm guiMgForm, Object obj, MenuStyle menuStyle)
         {
-            MenuManager.WindowList.CreateWindowMenuEntries(guiMgForm, (GuiMenuEntry)obj, menuStyle);
+            MenuManager.WindowList.CreateWindowMenuEntries((GuiMgForm)(MgFormBase)guiMgForm, (GuiMenuEntry)obj, menuStyle);
         }
 
         private void OnKeyUp(GuiMgForm guiMgForm, int keyCode)

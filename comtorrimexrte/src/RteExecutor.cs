@@ -272,7 +272,7 @@ namespace com.torrimex.rte
                 // restored afterwards.
                 topMostForm = (runtimeContext.LastFocusedTask != null) ? runtimeContext.LastFocusedTask.getTopMostForm() : runtimeContext.FrameForm;
             }
-            int res = Commands.messageBox(topMostForm, title, message, style);
+            int res = Commands.messageBox((GuiMgForm)topMostForm, title, message, style);
 
             if (topMostForm != null)
             {
@@ -1317,7 +1317,7 @@ namespace com.torrimex.rte
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             MgTreeBase mgTree = task.getForm().getMgTree();
-            return mgTree.getLevel(nodeId);
+            return (int)mgTree.getLevel(nodeId);
         }
 
         private int GetTreeNodeParent(int taskID, int nodeId)
@@ -1994,7 +1994,7 @@ namespace com.torrimex.rte
                         int entryIdx = programEntry.Idx;
                         int entryCompIdx = programEntry.Comp;
                         int ctlIdx = programEntry.getParentMgMenu().CtlIdx;
-                        char sourceContext = programEntry.SourceContext;
+                        char sourceContext = (char)programEntry.SourceContext;
                         int retCtxIdVee = programEntry.ReturnCtxIdVee;
                         int[] mainProgVars = prepareParamList(programEntry.MainProgVars);
                         RTEmanager.CoreExecutor.HandleProgramMenuSelection(task.ContextID, entryIdx, entryCompIdx, ctlIdx, mainProgVars, retCtxIdVee, sourceContext, true);

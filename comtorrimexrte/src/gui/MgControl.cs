@@ -254,7 +254,7 @@ namespace com.torrimex.rte.gui
 				for (int i = 0; i < ctrlCnt; i++)
 				{
 					com.torrimex.unipaas.management.gui.MgControlBase childCtrl = SubformForm.getCtrl(i);
-					if (!childCtrl.isColumnControl())
+					if (!((com.torrimex.unipaas.gui.GuiMgControl)childCtrl).isColumnControl())
 					{
 						// A child becomes visible only if its own property, this value and all of
 						// its parents allow it.

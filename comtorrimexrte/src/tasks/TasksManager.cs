@@ -381,7 +381,7 @@ namespace com.torrimex.rte.tasks
 					{
 						// For a modal window, focus goes back to the parent's last parked control
 						// on the parent's current display line.
-						Manager.SetFocus(parentTask, parentTask.getLastParkedCtrl(), parentTask.getForm().DisplayLine);
+						Manager.SetFocus(parentTask, (MgControlBase)parentTask.getLastParkedCtrl(), parentTask.getForm().DisplayLine);
 					}
 
 					//activate top-most parent that is not subform.
@@ -482,9 +482,9 @@ namespace com.torrimex.rte.tasks
 						rtCtxGlobal.RefreshMenusAndStatusBar();
 					}
 
-					Commands.addAsync(CommandType.DISABLE_MENU, null, runtimeContext.FrameForm, MenuStyle.STANDARD, pulldownMenu, true);
+					Commands.addAsync(CommandType.DISABLE_MENU, null, (GuiMgForm)runtimeContext.FrameForm, MenuStyle.STANDARD, (GuiMgMenu)pulldownMenu, true);
 					if (runtimeContext.FrameForm.ShouldCreateToolbar)
-						Commands.addAsync(CommandType.CREATE_TOOLBAR, runtimeContext.FrameForm, pulldownMenu.getToolbar(runtimeContext.FrameForm));
+						Commands.addAsync(CommandType.CREATE_TOOLBAR, (GuiMgForm)runtimeContext.FrameForm, pulldownMenu.getToolbar(runtimeContext.FrameForm));
 
 					Commands.beginInvoke();
 				}
